@@ -152,7 +152,7 @@ public class CityController : SingletonMonoBehaviour<CityController>
 		{
 			return;
 		}
-		if (scrollWindow.gameObject != obj)
+		if (this.scrollWindow.gameObject != obj)
 		{
 			return;
 		}

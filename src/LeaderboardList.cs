@@ -92,7 +92,7 @@ public class LeaderboardList : GridContainer<ILeaderboard>
             // Resets the range and time scope before reloading so each count comes from the same
             // one-entry, all-time query.
             board.range =new Range(1, 1);
-            board.timeScope = PriveLio.AllTime;
+            board.timeScope = TimeScope.AllTime;
 
             // The count label is updated even when the load fails, using whatever maxRange holds
             // then.

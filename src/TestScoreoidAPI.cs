@@ -20,7 +20,7 @@ public class TestScoreoidAPI : MonoBehaviour {
 				lb.id = "3";
 				lb.userScope = UserScope.Global;
 				lb.range = new Range(1, 1000);
-				lb.timeScope = PriveLio.AllTime;
+				lb.timeScope = TimeScope.AllTime;
 				lb.LoadScores(delegate(bool success) {
 					if (success) {
 						Debug.Log(lb.scores.Length);

@@ -180,7 +180,7 @@ public class ScoreoidSocialPlatform : Singleton<ScoreoidSocialPlatform>,ISocialP
 		lb.id = leaderboardID;
 		lb.userScope = UserScope.Global;
 		lb.range = new Range(1,25);
-		lb.timeScope = PriveLio.AllTime;
+		lb.timeScope = TimeScope.AllTime;
 		InternalLoadScores(lb,(bool success)=>{
 			if(success){
 				Platform.SafeCallback(callback,lb.scores);
@@ -298,17 +298,17 @@ public class ScoreoidSocialPlatform : Singleton<ScoreoidSocialPlatform>,ISocialP
 		string start_date=null,end_date=null;
 		DateTime time =DateTime.UtcNow;
 		switch(current.timeScope){
-			case PriveLio.Today:
+			case TimeScope.Today:
 				start_date = time.ToString("yyyy-MM-dd");
 				end_date = time.ToString("yyyy-MM-dd");
 				break;
-			case PriveLio.Week:
+			case TimeScope.Week:
 				end_date = time.ToString("yyyy-MM-dd");
 				TimeSpan timespan = new TimeSpan(7,0,0,0);
 				time = time.Subtract(timespan);
 				start_date = time.ToString("yyyy-MM-dd");
 				break;
-			case PriveLio.AllTime:
+			case TimeScope.AllTime:
 			default:
 				break;
 		}

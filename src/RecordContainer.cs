@@ -275,3 +275,143 @@ public class InventoryContainer : Singleton<InventoryContainer>
 		records.dump();
 	}
 }
+
+/// <summary>
+/// The saved settings (AppDocument.config). New fields keep their defaults when an older file is read.
+/// </summary>
+public class AppConfig
+{
+	[XmlAttribute("bgm")] public bool bgm = true;
+	[XmlAttribute("sfx")] public bool sfx = true;
+	[XmlAttribute("tip")] public bool tip = true;
+	// Legacy hint count, copied once into the inventory by CoinController: the first-run hints.
+	[XmlAttribute("hint")] public int hint = 3;
+	[XmlAttribute("isCoinUpdate")] public bool isCoinUpdate = false;
+	[XmlAttribute("isUpdateVer")] public int isUpdateVer = 0;
+}
+
+/// <summary>
+/// One stage: locked, best stars 0..3 and whether its hint was bought.
+/// </summary>
+public class Record
+{
+	[XmlAttribute("locked")] public bool locked = true;
+	[XmlAttribute("state")] public int state = 0;
+	[XmlAttribute("hint")] public bool hint = false;
+}
+
+/// <summary>
+/// The stage records of one city, in stage order.
+/// </summary>
+public class Records
+{
+	[XmlAttribute("name")] public string name = string.Empty;
+	[XmlArray("stages")] [XmlArrayItem("stage")] public Record[] records = new Record[0];
+	
+	public int Count
+	{
+		get { return records.Length; }
+	}
+	
+	public bool IsLocked()
+	{
+		for (int i = 0; i < records.Length; i++)
+		{
+			if (!records[i].locked)
+				return false;
+		}
+		return true;
+	}
+	
+	public int AchievementCount()
+	{
+		int count = 0;
+		for (int i = 0; i < records.Length; i++)
+		{
+			count += records[i].state;
+		}
+		return count;
+	}
+	
+	// tag is the 1-based stage number; null when out of range.
+	public Record GetRecordInfoByTagNum(int tag)
+	{
+		if (tag < 1 || tag > records.Length)
+			return null;
+		return records[tag - 1];
+	}
+}
+
+[XmlRoot("records")]
+public class RecordInfo
+{
+	public AppConfig config = new AppConfig();
+	[XmlArray("cities")] [XmlArrayItem("city")] public Records[] cities = new Records[0];
+	
+	public Records GetCityInfo(int index)
+	{
+		return cities[index];
+	}
+	
+	public Records GetCityInfo(string name)
+	{
+		for (int i = 0; i < cities.Length; i++)
+		{
+			if (cities[i].name == name)
+				return cities[i];
+		}
+		return null;
+	}
+	
+	/// <summary>
+	/// Rebuilds the cities in the order of the stage data: saved records are kept by city name and
+	/// stage position, missing ones added locked, unknown ones dropped. The first stage is always
+	/// open, and so is every stage that follows a cleared one (also across cities).
+	/// </summary>
+	public void Normalize(List<StageInfo> infos)
+	{
+		Records[] list = new Records[infos.Count];
+		bool open = true;
+		for (int i = 0; i < infos.Count; i++)
+		{
+			Records saved = GetCityInfo(infos[i].name);
+			Records r = new Records();
+			r.name = infos[i].name;
+			r.records = new Record[infos[i].listStage.Count];
+			for (int j = 0; j < r.records.Length; j++)
+			{
+				Record s = (saved != null && j < saved.records.Length && saved.records[j] != null) ? saved.records[j] : new Record();
+				if (open)
+					s.locked = false;
+				open = s.state > 0;
+				r.records[j] = s;
+			}
+			list[i] = r;
+		}
+		cities = list;
+		if (config == null)
+			config = new AppConfig();
+	}
+}
+
+public class RecordContainer : Singleton<RecordContainer>
+{
+	RecordInfo _info;
+	string fileName = "stage";
+	
+	public RecordContainer()
+	{
+		_info = TableRecord.LoadRecord<RecordInfo>(Application.persistentDataPath + "//" + fileName + "_records.xml");
+		_info.Normalize(Singleton<StageContainer>.Instance.ListInfo);
+	}
+	
+	public RecordInfo Info
+	{
+		get { return _info; }
+	}
+	
+	public void Save()
+	{
+		TableRecord.SaveRecord<RecordInfo>(Application.persistentDataPath + "//" + fileName + "_records.xml", _info);
+	}
+}

@@ -1,0 +1,63 @@
+using UnityEngine;
+
+/// <summary>
+/// The game's shared state: the chosen city and stage, the move and hint counters of the stage in
+/// play, the gauge constants and the saved settings (kept in the records file).
+/// </summary>
+public class AppDocument : Singleton<AppDocument>
+{
+	public int city = 0;
+	public int stage = 0;
+	public int hintIndex = 0;
+	public int moveCount = 0;
+	public Record currentRecord;
+	
+	// A gauge count equal to infiniteGauge means unlimited; oldInfiniteGauge was that value in the
+	// old inventory. The gauge refills one every timeTick seconds while below maxGauge.
+	public int infiniteGauge = 999;
+	public int oldInfiniteGauge = 99;
+	public int maxGauge = 20;
+	public float timeTick = 300.0f;
+	
+	const int freeHintsNotificationID = 1;
+	const int freeHintsDelay = 24 * 60 * 60;
+	
+	public AppDocument()
+	{
+		Normalize();
+	}
+	
+	public AppConfig config
+	{
+		get { return Singleton<RecordContainer>.Instance.Info.config; }
+	}
+	
+	/// <summary>
+	/// Clamps city and stage into the stage data and points currentRecord at that stage's record.
+	/// </summary>
+	public void Normalize()
+	{
+		StageContainer container = Singleton<StageContainer>.Instance;
+		currentRecord = null;
+		if (container.ListInfo.Count == 0)
+			return;
+		
+		city = Mathf.Clamp(city, 0, container.ListInfo.Count - 1);
+		StageInfo info = container[city];
+		stage = Mathf.Clamp(stage, 0, Mathf.Max(0, info.listStage.Count - 1));
+		
+		Records records = Singleton<RecordContainer>.Instance.Info.GetCityInfo(info.name);
+		if (records != null)
+			currentRecord = records.GetRecordInfoByTagNum(stage + 1);
+	}
+	
+	/// <summary>
+	/// With tips on, a local notice about free hints is scheduled; with tips off it is cancelled.
+	/// </summary>
+	public void FreeHintsNotificaton()
+	{
+		NativeNotification.Cancel(freeHintsNotificationID);
+		if (config.tip)
+			NativeNotification.Schedule(freeHintsNotificationID, freeHintsDelay, "Free hints", "Free hints are waiting for you!");
+	}
+}

@@ -1,5 +1,4 @@
 using UnityEngine;
-using PriveLio.Json;
 using System.Collections.Generic;
 using PriveLio;
 using System;

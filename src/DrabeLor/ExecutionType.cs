@@ -1,0 +1,8 @@
+namespace DrabeLor
+{
+	public enum ExecutionType
+	{
+		SERIAL,
+		PARALLEL,
+	}
+}

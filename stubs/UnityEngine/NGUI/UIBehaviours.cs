@@ -16,12 +16,12 @@ public class UIGrid : MonoBehaviour
 	public float cellHeight = 200f;
 	public bool sorted;
 
-	// Active children one cell apart, rightward (Horizontal) or downward (Vertical); by name when sorted.
+	// Active children not being destroyed, one cell apart, rightward (Horizontal) or downward (Vertical); by name when sorted.
 	public void Reposition()
 	{
 		var list = new List<Transform>();
 		for (int i = 0; i < transform.childCount; i++)
-			if (transform.GetChild(i).gameObject.active) list.Add(transform.GetChild(i));
+			if (transform.GetChild(i).gameObject.active && !Engine.DestroyQueued(transform.GetChild(i).gameObject)) list.Add(transform.GetChild(i));
 		if (sorted) list.Sort((a, b) => string.CompareOrdinal(a.name, b.name));
 		for (int i = 0; i < list.Count; i++)
 			list[i].localPosition = arrangement == Arrangement.Horizontal

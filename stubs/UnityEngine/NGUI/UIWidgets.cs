@@ -20,7 +20,8 @@ public class UIWidget : MonoBehaviour
 	{
 		float w = 0f;
 		foreach (char c in text ?? "") w += c < 0x1100 ? 0.5f : 1f;
-		transform.localScale = new Vector3(w * size, size, 1f);
+		// An empty label keeps one square, so a text set later still shows.
+		transform.localScale = new Vector3(System.Math.Max(w, 1f) * size, size, 1f);
 	}
 }
 

@@ -102,6 +102,7 @@ public static class Engine {
 		}
 	}
 
+	internal static bool DestroyQueued(Object o) => destroyQueue.Contains(o);
 	internal static void QueueDestroy(Object o) { if (o && !IsAsset(o) && !destroyQueue.Contains(o)) destroyQueue.Add(o); }
 	static bool IsAsset(Object o) {
 		if (!((o as GameObject ?? (o as Component)?.go)?.dormant ?? Resources.IsLoaded(o))) return false;

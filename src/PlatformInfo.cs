@@ -55,6 +55,7 @@ public class PlatformInfo : AutoActivatorSingleton<PlatformInfo>
     public bool useTstore;
     public string scoreoidGAME_ID;
 	public string scoreoidAPI_KEY = "YOUR_SCOREOID_API_KEY";
+	public string scoreoidURL = "https://www.scoreoid.com/api/";
     public Texture2D currencyIcon;
     public LocaleString currency;
     public string TstoreApplicationID;

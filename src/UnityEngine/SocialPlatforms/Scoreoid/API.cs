@@ -9,7 +9,7 @@ namespace UnityEngine.SocialPlatforms.Scoreoid
 {
 	public static class API
 	{
-		const string apiPrefix = "https://www.scoreoid.com/api/";
+		static string apiPrefix = PriveLio.Platform.Info.scoreoidURL;
 		static string 	apiKey;
 		static string 	gameID;
 		static string 	defaultPostData;

@@ -328,7 +328,7 @@ public class ScoreoidSocialPlatform : Singleton<ScoreoidSocialPlatform>,ISocialP
 		//get BestScores		
 		if(current.range.count != 0){
 			done = false;
-			API.getBestScores(GetBoardIndexByID(current.id).ToString(),current.range.from, current.range.count,start_date,end_date,(ArrayList obj)=>{
+			API.getBestScores(GetBoardIndexByID(current.id).ToString(),current.range.from - 1, current.range.count,start_date,end_date,(ArrayList obj)=>{
 				done = true;
 				if(obj == null){
 					result = false;
@@ -346,7 +346,7 @@ public class ScoreoidSocialPlatform : Singleton<ScoreoidSocialPlatform>,ISocialP
 					}
 					
 					for(int i=0; i<scores.Count; ++i){
-						scores[i].SetRank(i + current.range.from + 1);
+						scores[i].SetRank(i + current.range.from);
 					}
 					current.SetScores(scores.ToArray());					
 				}

@@ -1,0 +1,79 @@
+// Saved records and tables: the backup fallback, inventory records against their tables, store table look-ups.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	[Collection("engine")]
+	public class RecordTests
+	{
+		static InventoryRecords Records(params (string name, int count)[] items)
+		{
+			var r = new InventoryRecords();
+			foreach (var i in items) r.list.Add(new InventoryRecord { name = i.name, count = i.count });
+			return r;
+		}
+
+		static InventoryTables Tables(params (string name, int count)[] items)
+		{
+			var t = new InventoryTables();
+			foreach (var i in items) t.list.Add(new InventoryTable { name = i.name, count = i.count });
+			return t;
+		}
+
+		[Fact]
+		public void BrokenRecordFileFallsBackToItsBackup()
+		{
+			string file = Path.Combine(Application.persistentDataPath, Guid.NewGuid().ToString("N") + ".xml");
+			Assert.Empty(TableRecord.LoadRecord<InventoryRecords>(file).list);
+			Assert.True(TableRecord.SaveRecord(file, Records(("Hints", 5))));
+			File.WriteAllText(file, "<records><record><item name=");
+			Assert.Equal(5, TableRecord.LoadRecord<InventoryRecords>(file).list.Single().count);
+			File.WriteAllText(file + ".bak", "broken");
+			Assert.Empty(TableRecord.LoadRecord<InventoryRecords>(file).list);
+		}
+
+		[Fact]
+		public void InventoryRecordsFollowTheirTables()
+		{
+			var r = Records(("Old", 7), ("Hints", 9));
+			r.Normalize(Tables(("money", 0), ("Hints", 3), ("Refrigerants", 20)));
+			Assert.Equal(new[] { "money", "Hints", "Refrigerants" }, r.list.Select(i => i.name));
+			Assert.Equal(new[] { 0, 9, 20 }, r.list.Select(i => i.count));
+			Assert.Null(r["Old"]);
+			Assert.Same(r.list[1], r["Hints"]);
+		}
+
+		[Fact]
+		public void DoInventoryChangesKnownItemsOnly()
+		{
+			var r = Records(("Hints", 3));
+			r.Normalize(Tables(("Hints", 0)));
+			Assert.True(r.DoInventory("Hints", -1));
+			Assert.Equal(2, r["Hints"].count);
+			Assert.False(r.DoInventory("money", 1));
+			r.Normalize(Tables(("money", 1)));	// drops Hints, the record used last
+			Assert.False(r.DoInventory("Hints", 1));
+			Assert.True(r.DoInventory("money", 1));
+			Assert.Equal(2, r["money"].count);
+		}
+
+		[Fact]
+		public void StoreTablesFindByNameAndByPriceIdentifier()
+		{
+			StoreTable coins = StoreContainer.Instance.tables.Find("coins_50");
+			Assert.Equal(("money", 50), (coins.item, coins.count));
+			Assert.Equal("$3.99", coins.prices.Single().name);
+			Assert.Null(StoreContainer.Instance.tables.Find("none"));
+			var t = new StoreTables();
+			t.list.Add(null);
+			t.list.Add(new StoreTable { name = "a", prices = new List<StoreTable.Price> { new StoreTable.Price { identifier = "x" }, new StoreTable.Price { identifier = "sku_a" } } });
+			Assert.Equal("a", t.FindWithIdentifier("sku_a").name);
+			Assert.Null(t.FindWithIdentifier("a"));
+		}
+	}
+}

@@ -65,9 +65,9 @@ namespace Game.Tests
 		[Fact]
 		public void StoreTablesFindByNameAndByPriceIdentifier()
 		{
-			StoreTable coins = StoreContainer.Instance.tables.Find("coins_50");
-			Assert.Equal(("money", 50), (coins.item, coins.count));
-			Assert.Equal("$3.99", coins.prices.Single().name);
+			StoreTable coins = StoreContainer.Instance.tables.Find("coins30");
+			Assert.Equal(("money", 30), (coins.item, coins.count));
+			Assert.Equal("$0.99", coins.prices.Single().name);
 			Assert.Null(StoreContainer.Instance.tables.Find("none"));
 			var t = new StoreTables();
 			t.list.Add(null);

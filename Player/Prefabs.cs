@@ -26,6 +26,7 @@ static class Prefabs
 		var info = g.Add<PlatformInfo>();
 		info.appName = B.L("Puzzle Trip");
 		info.currency = B.L("Coins");
+		info.showMediaRating = true;
 		info.scoreoidGAME_ID = Environment.GetEnvironmentVariable("SCOREOID_GAME_ID") ?? "";
 		info.scoreoidURL = Environment.GetEnvironmentVariable("SCOREOID_URL") ?? "";
 		info.leaderboards = new[] { Board("1", "Total Stars"), Board("2", "Cleared Stages") };

@@ -14,8 +14,11 @@ namespace HTTP
 		readonly List<KeyValuePair<string, string>> headers = new List<KeyValuePair<string, string>>();
 		Task task;
 
-		// Frames of the stand-in engine pass without real time, so a poll waits for the answer (the client's timeout bounds it).
-		public bool isDone { get { task?.Wait(); return task != null; } }
+		int sentFrame;
+
+		// Frames of the stand-in engine pass without real time, so a poll from the frame after Send on waits for the
+		// answer (the client's timeout bounds it).
+		public bool isDone { get { if (task == null || UnityEngine.Time.frameCount == sentFrame) return false; task.Wait(); return true; } }
 		public Response response { get; private set; }
 		public Exception exception { get; private set; }
 
@@ -26,22 +29,26 @@ namespace HTTP
 
 		public void AddHeader(string name, string value) => headers.Add(new KeyValuePair<string, string>(name, value));
 
-		public void Send() => task = Task.Run(async () =>
+		public void Send()
 		{
-			try
+			sentFrame = UnityEngine.Time.frameCount;
+			task = Task.Run(async () =>
 			{
-				var msg = new HttpRequestMessage(new HttpMethod(method), uri);
-				if (bytes != null) msg.Content = new ByteArrayContent(bytes);
-				foreach (var h in headers)
-					if (!msg.Headers.TryAddWithoutValidation(h.Key, h.Value)) msg.Content?.Headers.TryAddWithoutValidation(h.Key, h.Value);
-				using (var r = await client.SendAsync(msg))
-					response = new Response(await r.Content.ReadAsStringAsync());
-			}
-			catch (Exception e)
-			{
-				exception = e;
-			}
-		});
+				try
+				{
+					var msg = new HttpRequestMessage(new HttpMethod(method), uri);
+					if (bytes != null) msg.Content = new ByteArrayContent(bytes);
+					foreach (var h in headers)
+						if (!msg.Headers.TryAddWithoutValidation(h.Key, h.Value)) msg.Content?.Headers.TryAddWithoutValidation(h.Key, h.Value);
+					using (var r = await client.SendAsync(msg))
+						response = new Response(await r.Content.ReadAsStringAsync());
+				}
+				catch (Exception e)
+				{
+					exception = e;
+				}
+			});
+		}
 	}
 
 	public class Response

@@ -58,7 +58,7 @@ public static class NGUITools
 			min = Vector3.Min(min, Vector3.Min(a, b));
 			max = Vector3.Max(max, Vector3.Max(a, b));
 		}
-		box.center = new Vector3((min.x + max.x) / 2f, (min.y + max.y) / 2f, 0f);
+		box.center = (min + max) / 2f;
 		box.size = new Vector3(max.x - min.x, max.y - min.y, 0f);
 		return box;
 	}

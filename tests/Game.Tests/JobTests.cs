@@ -1,0 +1,302 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace Game.Tests
+{
+	// One test a job, through the Player process with its real scenes: each asserts what the program prints.
+	public class JobTests
+	{
+		const string ToAlps1 = "wait 3\ntap Alps\nwait 2\ntap 1\nwait 2\n";
+		const string Clear1 = "drag 601 102 540 102\nwait 3\n";	// Alps 1 by its hint
+		const string Clear2 = "drag 359 102 420 102\nwait 3\n";	// Alps 2 by its hint
+
+		static string S(string name, string sprite) => name + " sprite \"" + sprite + "\"";
+		static string T(string name, string text) => name + " text \"" + text + "\"";
+
+		// The listing printed by each `screen` command, in order.
+		static List<string> Screens(string output)
+		{
+			var screens = new List<string>();
+			string current = null;
+			foreach (var line in output.Split('\n'))
+			{
+				if (line.StartsWith("> "))
+				{
+					if (current != null) screens.Add(current);
+					current = line.TrimEnd() == "> screen" ? "" : null;
+				}
+				else if (current != null && line.StartsWith("  ")) current += line.Trim() + "\n";
+			}
+			if (current != null) screens.Add(current);
+			return screens;
+		}
+
+		// The board's blocks of a listing as "block_N (x,y)", sorted.
+		static string Board(string screen) => string.Join(" ", Regex.Matches(screen, "block\\(Clone\\) sprite \"(block_\\d)\" (\\(\\d+,\\d+\\))")
+			.Select(m => m.Groups[1].Value + " " + m.Groups[2].Value).OrderBy(s => s, System.StringComparer.Ordinal));
+
+		// A listing line with any position, followed by the next line of the same row.
+		static string Item(string name, string sprite) => Regex.Escape(S(name, sprite)) + " \\(\\d+,\\d+\\)\n";
+
+		static int Count(string output, string text) => Regex.Matches(output, Regex.Escape(text)).Count;
+
+		[Fact]
+		public void Start_ShowsIntroThenCityListAfterTwoSeconds()
+		{
+			var s = Screens(PlayerSession.Run("wait 1\nscreen\nwait 1.5\nscreen\nquit\n"));
+			Assert.Contains(S("logo", "intro_logo"), s[0]);
+			Assert.Contains("loading_dot", s[0]);
+			Assert.DoesNotContain("CityItem", s[0]);
+			Assert.Contains(S("01.CityItem", "stage_btn_alps_02"), s[1]);
+			Assert.DoesNotContain("intro_logo", s[1]);
+		}
+
+		[Fact]
+		public void CitySelect_ShowsLockAndStars_OpenCityLeadsToStages_LockedDoesNothing()
+		{
+			var s = Screens(PlayerSession.Run("wait 3\nscreen\ntap Andes\nwait 2\nscreen\ntap Alps\nwait 2\nscreen\nquit\n"));
+			Assert.Matches(Item("01.CityItem", "stage_btn_alps_02") + Item("stage", "stage_star") + Regex.Escape(T("text", "0 / 15")), s[0]);
+			Assert.Matches(Item("02.CityItem", "stage_btn_andes_01") + Regex.Escape(S("stage", "stage_lock")), s[0]);
+			Assert.Contains("02.CityItem", s[1]);
+			Assert.DoesNotContain("StageItem", s[1]);
+			Assert.Contains(S("textCity", "stage_title_alps_02"), s[2]);
+			Assert.Contains(S("01.StageItem", "level_btn_alps_opened"), s[2]);
+			Assert.DoesNotContain("CityItem", s[2]);
+		}
+
+		[Fact]
+		public void StageSelect_LocksPagingBackGaugeCheck()
+		{
+			string drain = string.Concat(Enumerable.Repeat("tap btnRestart\n", 19));	// each load of an uncleared stage uses its par
+			var output = PlayerSession.Run("wait 3\ntap Alps\nwait 2\nscreen\ndrag 600 300 200 300\nwait 2\nscreen\ndrag 200 300 600 300\nwait 2\n" +
+				"tap btnPrev\nwait 2\nscreen\ntap Alps\nwait 3\nkey Escape\nwait 3\nscreen\nkey Escape\nwait 1\nanswer No\n" +
+				"tap Alps\nwait 2\ntap 1\nwait 2\nscreen\n" + drain + "wait 1\nscreen\ntap btnPuzzlePrev\nwait 2\ntap 1\nwait 1\nanswer OK\nwait 1\nscreen\nquit\n");
+			var s = Screens(output);
+			Assert.Contains(S("01.StageItem", "level_btn_alps_opened"), s[0]);
+			Assert.Contains(T("text", "01"), s[0]);
+			Assert.Contains(S("02.StageItem", "locked_1"), s[0]);
+			Assert.Contains(S("25.StageItem", "locked_1"), s[1]);
+			Assert.Contains(S("page02.comingSoon", "coming_soon"), s[1]);
+			Assert.DoesNotContain("01.StageItem", s[1]);
+			Assert.Contains("01.CityItem", s[2]);
+			Assert.DoesNotContain("StageItem", s[2]);
+			Assert.Contains("01.CityItem", s[3]);
+			Assert.DoesNotContain("StageItem", s[3]);
+			Assert.Contains("DIALOG Quit | Do you want to quit the game? | [Yes] [No]", output);
+			Assert.Contains(T("textStage", "1"), s[4]);
+			Assert.Contains(T("textGauge", "x0"), s[5]);
+			Assert.Contains("DIALOG Not enough Refrigerants |", output);
+			Assert.Contains(S("01.StageItem", "level_btn_alps_opened"), s[6]);
+			Assert.DoesNotContain("textStage", s[6]);
+		}
+
+		[Fact]
+		public void Play_ClearByHintGivesThreeStarsCoinAndNextStage_KeptAfterRestart()
+		{
+			string save = PlayerSession.NewSave();
+			var s = Screens(PlayerSession.Run(ToAlps1 + Clear1 + "screen\nquit\n", save));
+			Assert.Equal("", Board(s[0]));
+			Assert.Contains(S("starClear3", "star_clear"), s[0]);
+			Assert.Contains(S("starBest3", "star_best"), s[0]);
+			Assert.Contains(T("textCoinCNT", "x1"), s[0]);
+
+			s = Screens(PlayerSession.Run("wait 3\nscreen\ntap Alps\nwait 2\nscreen\nquit\n", save));
+			Assert.Contains(T("text", "3 / 15"), s[0]);
+			Assert.Contains(T("textCoin", "x 1"), s[0]);
+			Assert.Contains(S("02.StageItem", "level_btn_alps_opened"), s[1]);
+			Assert.Contains(T("text", "02"), s[1]);
+			Assert.Equal(3, Count(s[1], "sprite \"stage_star_small\""));
+			Assert.Contains(S("03.StageItem", "locked_1"), s[1]);
+		}
+
+		[Fact]
+		public void PuzzleButtons_UndoRestartPreviousNextBack()
+		{
+			var s = Screens(PlayerSession.Run(ToAlps1 + Clear1 + "tap btnUndo\nwait 2\nscreen\ntap btnStageNext\nwait 2\nscreen\n" +
+				"drag 299 102 359 102\nwait 2\nscreen\ntap btnRestart\nwait 2\nscreen\ntap btnStagePrev\nwait 2\nscreen\ntap btnPuzzlePrev\nwait 2\nscreen\nquit\n"));
+			Assert.Equal("block_1 (420,102) block_1 (480,102) block_1 (601,102)", Board(s[0]));
+			Assert.Contains(T("textCountLite", "x3"), s[0]);
+			Assert.Contains(T("textStage", "2"), s[1]);
+			string alps2 = "block_1 (299,102) block_1 (420,102) block_1 (420,163) block_2 (359,102) block_2 (480,102) block_2 (540,102)";
+			Assert.Equal(alps2, Board(s[1]));
+			Assert.Contains(T("textCountLite", "x2"), s[2]);
+			Assert.Contains("block_2 (299,102)", Board(s[2]));
+			Assert.Equal(alps2, Board(s[3]));
+			Assert.Contains(T("textCountLite", "x3"), s[3]);
+			Assert.Contains(T("textStage", "1"), s[4]);
+			Assert.Contains(S("01.StageItem", "level_btn_alps_opened"), s[5]);
+			Assert.DoesNotContain("board_bg", s[5]);
+		}
+
+		[Fact]
+		public void Hints_PopupUsesOneAndMarksEachStep_DeleteClearsIt()
+		{
+			var output = PlayerSession.Run(ToAlps1 + Clear1 + "tap btnStageNext\nwait 2\n" + Clear2 + "tap btnStageNext\nwait 2\n" +
+				"tap btnHint\nwait 1\nscreen\ntap btnUseHint\nanswer Use\nwait 1\nscreen\ntap btnHintClose\nwait 1\n" +
+				"drag 420 102 480 102\nwait 3\nscreen\ntap btnHint\nwait 1\ntap btnDeleteHint\nanswer Hide\ntap btnHintClose\nwait 1\nscreen\nquit\n");
+			var s = Screens(output);
+			Assert.Contains(T("textHint", "x 3"), s[0]);
+			Assert.DoesNotContain("hint_start", s[0]);
+			Assert.Contains("DIALOG Hint | Use 1 hint", output);
+			Assert.Contains(T("textHint", "x 2"), s[1]);
+			Assert.Contains(S("btnDeleteHint", "popup_btn_delete"), s[1]);
+			Assert.Contains(S("hintStart", "hint_start") + " (420,102)", s[1]);
+			Assert.Contains(S("hintDest", "hint_dest") + " (480,102)", s[1]);
+			Assert.Contains(S("hintStart", "hint_start") + " (601,102)", s[2]);
+			Assert.Contains(S("hintDest", "hint_dest") + " (540,102)", s[2]);
+			Assert.DoesNotContain("hint_start", s[3]);
+			Assert.DoesNotContain("hint_dest", s[3]);
+		}
+
+		[Fact]
+		public void Settings_BgmSfxTipTogglesKeptAfterRestart()
+		{
+			string save = PlayerSession.NewSave();
+			var output = PlayerSession.Run("wait 3\ntap btnConfig\nwait 1\nscreen\ntap btnBgm\ntap btnSfx\ntap btnTip\nwait 1\nscreen\nquit\n", save);
+			var s = Screens(output);
+			Assert.Contains(S("btnBgm", "play_btn_bgm_on"), s[0]);
+			Assert.Contains(S("btnSfx", "play_btn_sfx_on"), s[0]);
+			Assert.Contains(S("btnTip", "play_btn_tip_on"), s[0]);
+			Assert.Contains(S("btnBgm", "play_btn_bgm_off"), s[1]);
+			Assert.Contains(S("btnSfx", "play_btn_sfx_off"), s[1]);
+			Assert.Contains(S("btnTip", "play_btn_tip_off"), s[1]);
+			Assert.Contains("NOTIFICATION cancel 1", output);
+
+			output = PlayerSession.Run("wait 3\ntap btnConfig\nwait 1\nscreen\ntap btnTip\nwait 1\nquit\n", save);
+			s = Screens(output);
+			Assert.Contains(S("btnBgm", "play_btn_bgm_off"), s[0]);
+			Assert.Contains(S("btnSfx", "play_btn_sfx_off"), s[0]);
+			Assert.Contains(S("btnTip", "play_btn_tip_off"), s[0]);
+			Assert.Contains("NOTIFICATION schedule 1", output);
+		}
+
+		[Fact]
+		public void CoinsAndGauge_FirstRunSeedStageCostAndRefill()
+		{
+			var s = Screens(PlayerSession.Run("wait 3\nscreen\ntap Alps\nwait 2\ntap 1\nwait 2\nscreen\n" + Clear1 + "tap btnStageNext\nwait 2\n" + Clear2 +
+				"tap btnStageNext\nwait 2\nscreen\ntap btnStagePrev\nwait 2\nscreen\nwait 300\nscreen\nquit\n"));
+			Assert.Contains(T("textGauge", "x20"), s[0]);	// inventory_tables: Refrigerants 20, money 0
+			Assert.Contains(T("textCoin", "x 0"), s[0]);
+			Assert.DoesNotContain("textGaugeMin", s[0]);
+			Assert.Contains(T("textGauge", "x19"), s[1]);	// Alps 1, par 1
+			Assert.Contains(T("textGaugeHour", "4"), s[1]);	// 5 minutes to the next refill
+			Assert.Contains(T("textGauge", "x16"), s[2]);	// Alps 2 (par 1), Alps 3 (par 2)
+			Assert.Contains(T("textGauge", "x16"), s[3]);	// a cleared stage costs nothing
+			Assert.Contains(T("textGauge", "x17"), s[4]);
+		}
+
+		[Fact]
+		public void Store_CoinPurchaseCashUnpaidReviewRewardRestoreAndCloseSavesWallet()
+		{
+			string save = PlayerSession.NewSave();
+			var output = PlayerSession.Run("wait 3\ntap btnStore\nwait 1\ntap hints5/buy\nwait 1\nanswer OK\n" +
+				"tap tabReward\nwait 1\ntap review/buy\nwait 1\nanswer Rate it now\nwait 1\nscreen\n" +
+				"tap tabItem\nwait 1\ntap refrigerants10/buy\nwait 1\nscreen\ntap tabMoney\nwait 1\ntap coins30/buy\nwait 2\nscreen\n" +
+				"tap btnRestore\nwait 1\nanswer OK\nwait 2\ntap btnClose\nwait 2\nscreen\nquit\n", save);
+			var s = Screens(output);
+			Assert.Contains("DIALOG Store | You don't have enough coins.", output);
+			Assert.Contains("DIALOG Rate this game |", output);
+			Assert.Contains(T("money", "5"), s[0]);
+			Assert.Contains(T("money", "0"), s[1]);
+			Assert.Contains(T("30(UILabel)", "30"), s[1]);
+			Assert.Contains("IABAndroid.purchaseProduct(coins_30)", output);
+			Assert.Contains("purchaseCancelledEvent: coins_30", output);
+			Assert.Contains(T("money", "0"), s[2]);
+			Assert.Contains("IABAndroid.restoreTransactions()", output);
+			Assert.Contains(T("textGauge", "x30"), s[3]);
+
+			s = Screens(PlayerSession.Run("wait 3\nscreen\nquit\n", save));
+			Assert.Contains(T("textGauge", "x30"), s[0]);
+			Assert.Contains(T("textCoin", "x 0"), s[0]);
+		}
+
+		[Fact]
+		public void Leaderboards_OfflineThenOnlineWithSyncAndNameEdit()
+		{
+			string save = PlayerSession.NewSave();
+			var output = PlayerSession.Run("wait 1\nkey L\nwait 1\nscreen\ntap 0\nwait 1\nscreen\ntap Week\nwait 1\ntap btnBack\nwait 1\n" +
+				"tap tabAchievement\nwait 1\nscreen\ntap btnClose\nwait 1\nquit\n", save, "PlatformExample");
+			var s = Screens(output);
+			Assert.Contains("PlatformExample: score reported True", output);
+			Assert.Contains(T("title", "Total Stars"), s[0]);
+			Assert.Contains(T("count", "1 players in total"), s[0]);
+			Assert.Contains(T("WeekText", "This Week"), s[1]);
+			Assert.Contains("text \"1,200 points\"", s[1]);
+			Assert.Contains(T("percent", "50%"), s[2]);
+			Assert.Contains(T("description", "Clear a stage."), s[2]);
+
+			using (var server = new JobServer())
+			{
+				var env = new Dictionary<string, string> { { "SCOREOID_URL", server.Url }, { "SCOREOID_GAME_ID", "test" } };
+				output = PlayerSession.Run("wait 2\nkey L\nwait 2\nscreen\ntap btnEditName\nwait 1\nanswer Bob\nwait 2\nscreen\ntap 0\nwait 2\nscreen\nquit\n",
+					save, "PlatformExample", env);
+			}
+			s = Screens(output);
+			Assert.Contains("USE_SCOREOID", output);
+			int sync = output.IndexOf("SyncLocalData - sync start");
+			Assert.True(sync >= 0 && output.IndexOf("call createScore", sync) > sync, output);
+			Assert.Contains("SyncLocalData - sync Done!", output);
+			Assert.Equal(2, Count(output, "The score has been saved"));
+			Assert.Contains(T("count", "1 players in total"), s[0]);
+			Assert.Contains("PROMPT Player Name |", output);
+			Assert.Contains(T("playerName", "Bob"), s[1]);
+			Assert.Contains("text \"1,200 points\"", s[2]);
+		}
+
+		[Fact]
+		public void TestScoreoidAPI_FillsTheReplacement()
+		{
+			string output;
+			using (var server = new JobServer())
+				output = PlayerSession.Run("wait 3\nquit\n", null, "TestScoreoidAPI",
+					new Dictionary<string, string> { { "SCOREOID_URL", server.Url }, { "SCOREOID_GAME_ID", "test" } });
+			Assert.Equal(100, Count(output, "Response : {\"success\":[\"The player has been created\"]}"));
+			Assert.Equal(200, Count(output, "Response : {\"success\":[\"The score has been saved\"]}"));
+		}
+
+		[Fact]
+		public void LevelEditor_WritesStageFile()
+		{
+			string save = PlayerSession.NewSave();
+			var output = PlayerSession.Run(ToAlps1 + "key E\nwait 1\nscreen\ndrag 420 584 299 283\nwait 1\nkey S\nwait 1\nquit\n", save);
+			Assert.Contains(S("block(Clone)", "block_6") + " (661,585)", Screens(output)[0]);	// the palette row
+			Assert.Contains("Stage saved: Alps 1", output);
+			var file = Assert.Single(Directory.GetFiles(save, "Alps_1_*.xml"));
+			string xml = File.ReadAllText(file);
+			Assert.Contains("y=\"4\" x=\"2,0,0,0,0,0,0\"", xml);
+			Assert.Contains("y=\"1\" x=\"0,0,1,1,0,1,0\"", xml);
+		}
+
+		[Fact]
+		public void MediaRatingAdBannerAndTapjoy_ReachTheirStandIns()
+		{
+			var output = PlayerSession.Run("wait 4\ntap btnStore\nwait 1\ntap btnClose\nwait 1\nquit\n");
+			Assert.Contains("ShowMediaRating", output);
+			Assert.DoesNotContain("Rating Texture", output);
+			Assert.Contains("JAVA com.tapjoy.TapjoyConnect.requestTapjoyConnect(", output);
+			Assert.Equal(new[] { "show", "hide", "show" }, Regex.Matches(output, "AD BANNER (\\w+)").Select(m => m.Groups[1].Value));
+		}
+
+		[Fact]
+		public void Rules_FallVanishAndStarsByMoves()
+		{
+			var s = Screens(PlayerSession.Run(ToAlps1 + "drag 480 102 540 102\nwait 2\nscreen\ndrag 420 102 480 102\nwait 3\nscreen\n" +
+				"tap btnStageNext\nwait 2\n" + Clear2 + "screen\nquit\n"));
+			// A block moves into an empty cell; two in a row do not vanish.
+			Assert.Equal("block_1 (420,102) block_1 (540,102) block_1 (601,102)", Board(s[0]));
+			// Three in a row vanish; par + 1 moves give two stars and no coin.
+			Assert.Equal("", Board(s[1]));
+			Assert.Contains(S("starClear2", "star_clear"), s[1]);
+			Assert.DoesNotContain("starClear3", s[1]);
+			Assert.Contains(S("starBest2", "star_best"), s[1]);
+			Assert.DoesNotContain("starBest3", s[1]);
+			Assert.Contains(T("textCoinCNT", "x0"), s[1]);
+			// Alps 2: the 2s vanish, the 1 above falls into the row and the 1s vanish in turn.
+			Assert.Equal("", Board(s[2]));
+			Assert.Contains(S("starClear3", "star_clear"), s[2]);
+		}
+	}
+}

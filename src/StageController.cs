@@ -284,6 +284,8 @@ public class StageController : SingletonMonoBehaviour<StageController> {
 		}
 		else{
 			Debug.Log("no gauge");
+			btnPrev.targetObject	= gameObject;
+			SingletonMonoBehaviour<PuzzleController>.Instance.gameObject.SetActiveRecursively(false);
 			PriveLio.Platform.SystemAlert(Locale.GetString("btn_next_title_nothavegauge"), Locale.GetString("btn_next_context_nothavegauge"), Locale.GetString("btn_useHint_btn_nothave"), null, null);
 		}
 		

@@ -73,7 +73,7 @@ namespace Game.Tests
 			string drain = string.Concat(Enumerable.Repeat("tap btnRestart\n", 19));	// each load of an uncleared stage uses its par
 			var output = PlayerSession.Run("wait 3\ntap Alps\nwait 2\nscreen\ndrag 600 300 200 300\nwait 2\nscreen\ndrag 200 300 600 300\nwait 2\n" +
 				"tap btnPrev\nwait 2\nscreen\ntap Alps\nwait 3\nkey Escape\nwait 3\nscreen\nkey Escape\nwait 1\nanswer No\n" +
-				"tap Alps\nwait 2\ntap 1\nwait 2\nscreen\n" + drain + "wait 1\nscreen\ntap btnPuzzlePrev\nwait 2\ntap 1\nwait 1\nanswer OK\nwait 1\nscreen\nquit\n");
+				"tap Alps\nwait 2\ntap 1\nwait 2\nscreen\n" + drain + "wait 1\nscreen\ntap btnPuzzlePrev\nwait 2\ntap 1\nwait 1\nanswer OK\nwait 1\nscreen\ntap btnPrev\nwait 2\nscreen\nquit\n");
 			var s = Screens(output);
 			Assert.Contains(S("01.StageItem", "level_btn_alps_opened"), s[0]);
 			Assert.Contains(T("text", "01"), s[0]);
@@ -91,6 +91,7 @@ namespace Game.Tests
 			Assert.Contains("DIALOG Not enough Refrigerants |", output);
 			Assert.Contains(S("01.StageItem", "level_btn_alps_opened"), s[6]);
 			Assert.DoesNotContain("textStage", s[6]);
+			Assert.Contains("01.CityItem", s[7]);	// back goes straight to the cities after a refused stage
 		}
 
 		[Fact]

@@ -1,13 +1,10 @@
 using UnityEngine;
 
 /// <summary>
-/// The ad banner, shown through NativeAdBanner a few seconds after start unless ads were removed
-/// (wallet item "AdFree" at 1).
+/// The ad banner (NativeAdBanner), shown a few seconds after start unless "AdFree" is 1.
 /// </summary>
 public class AdBannerHelper : AutoActivatorSingleton<AdBannerHelper>
 {
-	bool _shown;
-
 	void Start()
 	{
 		if (PriveLio.Wallet.GetItemCount("AdFree") != 1)
@@ -16,17 +13,11 @@ public class AdBannerHelper : AutoActivatorSingleton<AdBannerHelper>
 
 	public void createBanner()
 	{
-		if (_shown)
-			return;
-		_shown = true;
 		NativeAdBanner.Show();
 	}
 
 	public void destroyBanner()
 	{
-		if (!_shown)
-			return;
-		_shown = false;
 		NativeAdBanner.Hide();
 	}
 }

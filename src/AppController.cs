@@ -1,9 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Lives from the Intro scene on (DontDestroyOnLoad): starts the PriveLio platform, holds the music
-/// AudioSource and refills the "Refrigerants" gauge, one every AppDocument.timeTick seconds while it
-/// is below maxGauge and not infinite. Each second the remaining seconds go out as gaugeTimeInit.
+/// Kept across scenes: starts the PriveLio platform, plays the music and refills the gauge, one every
+/// timeTick seconds below maxGauge; each second the remaining seconds go out as gaugeTimeInit.
 /// </summary>
 public class AppController : SingletonMonoBehaviour<AppController>
 {
@@ -12,17 +11,13 @@ public class AppController : SingletonMonoBehaviour<AppController>
 	protected override void Awake()
 	{
 		base.Awake();
-		if (this != SingletonMonoBehaviour<AppController>.Instance)
-			return;
-		
 		DontDestroyOnLoad(gameObject);
 		
 		// Platform.Init runs the platform's static setup before IntroSceneController.Start reads PlatformInfo.
 		PriveLio.Platform.Init();
 		PriveLio.Platform.InitSocialPlatform(false);
 		
-		if (audio != null)
-			audio.mute = !Singleton<AppDocument>.Instance.config.bgm;
+		audio.mute = !Singleton<AppDocument>.Instance.config.bgm;
 		
 		_remain = (int)Singleton<AppDocument>.Instance.timeTick;
 		InvokeRepeating("GaugeTimer", 1.0f, 1.0f);
@@ -41,15 +36,7 @@ public class AppController : SingletonMonoBehaviour<AppController>
 		{
 			_remain = (int)doc.timeTick;
 			// gaugeAdd(int) cannot receive a NotificationCenter Message, so it is called directly.
-			if (SingletonMonoBehaviour<CoinController>.Instance != null)
-			{
-				SingletonMonoBehaviour<CoinController>.Instance.gaugeAdd(1);
-			}
-			else
-			{
-				PriveLio.Wallet.Gain("Refrigerants", 1);
-				PriveLio.Wallet.Save();
-			}
+			SingletonMonoBehaviour<CoinController>.Instance.gaugeAdd(1);
 		}
 		
 		NotificationCenter.SendMessage(gameObject, "gaugeTimeInit", _remain);

@@ -1,8 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// The game's shared state: the chosen city and stage, the move and hint counters of the stage in
-/// play, the gauge constants and the saved settings (kept in the records file).
+/// The game's shared state: chosen city and stage, move and hint counters, gauge constants, settings.
 /// </summary>
 public class AppDocument : Singleton<AppDocument>
 {
@@ -22,11 +21,6 @@ public class AppDocument : Singleton<AppDocument>
 	const int freeHintsNotificationID = 1;
 	const int freeHintsDelay = 24 * 60 * 60;
 	
-	public AppDocument()
-	{
-		Normalize();
-	}
-	
 	public AppConfig config
 	{
 		get { return Singleton<RecordContainer>.Instance.Info.config; }
@@ -38,17 +32,10 @@ public class AppDocument : Singleton<AppDocument>
 	public void Normalize()
 	{
 		StageContainer container = Singleton<StageContainer>.Instance;
-		currentRecord = null;
-		if (container.ListInfo.Count == 0)
-			return;
-		
 		city = Mathf.Clamp(city, 0, container.ListInfo.Count - 1);
 		StageInfo info = container[city];
-		stage = Mathf.Clamp(stage, 0, Mathf.Max(0, info.listStage.Count - 1));
-		
-		Records records = Singleton<RecordContainer>.Instance.Info.GetCityInfo(info.name);
-		if (records != null)
-			currentRecord = records.GetRecordInfoByTagNum(stage + 1);
+		stage = Mathf.Clamp(stage, 0, info.listStage.Count - 1);
+		currentRecord = Singleton<RecordContainer>.Instance.Info.GetCityInfo(info.name).GetRecordInfoByTagNum(stage + 1);
 	}
 	
 	/// <summary>

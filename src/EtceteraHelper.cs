@@ -11,10 +11,7 @@ public class EtceteraHelper : AutoActivatorSingleton<EtceteraHelper>
 	// callback gets true for the positive button.
 	public void ShowAlert(string title, string msg, string positive, string negative, Action<bool> callback)
 	{
-		NativeDialog.ShowAlert(title, msg, new string[] { positive, negative }, index => {
-			if (callback != null)
-				callback(index == 0);
-		});
+		NativeDialog.ShowAlert(title, msg, new string[] { positive, negative }, index => callback(index == 0));
 	}
 
 	public void ShowAlert(string title, string msg, string positive)
@@ -25,10 +22,7 @@ public class EtceteraHelper : AutoActivatorSingleton<EtceteraHelper>
 	// callback gets null when cancelled.
 	public void ShowPrompt(string title, string msg, string placeholder, Action<string> callback)
 	{
-		NativeDialog.ShowPrompt(title, msg, placeholder, text => {
-			if (callback != null)
-				callback(text);
-		});
+		NativeDialog.ShowPrompt(title, msg, placeholder, callback);
 	}
 
 	public void InitAskForReview(GameObject target)
@@ -39,9 +33,6 @@ public class EtceteraHelper : AutoActivatorSingleton<EtceteraHelper>
 	public void AskForReview(string title, string msg)
 	{
 		string[] answers = { "OnMsgAskForReviewWillOpenMarket", "OnMsgAskForReviewRemindMeLate", "OnMsgAskForReviewDontAskAgain" };
-		NativeDialog.ShowAlert(title, msg, new string[] { "Rate it now", "Remind me later", "No, thanks" }, index => {
-			if (_reviewTarget != null)
-				_reviewTarget.SendMessage(answers[index], null, SendMessageOptions.DontRequireReceiver);
-		});
+		NativeDialog.ShowAlert(title, msg, new string[] { "Rate it now", "Remind me later", "No, thanks" }, index => _reviewTarget.SendMessage(answers[index]));
 	}
 }

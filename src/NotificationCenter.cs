@@ -38,12 +38,7 @@ public static class NotificationCenter
 			list.Add(observer);
 	}
 
-	public static void SendMessage(GameObject sender, string msgName)
-	{
-		SendMessage(sender, msgName, null);
-	}
-
-	public static void SendMessage(GameObject sender, string msgName, object data)
+	public static void SendMessage(GameObject sender, string msgName, object data = null)
 	{
 		List<GameObject> list;
 		if (!_observers.TryGetValue(msgName, out list))
@@ -51,10 +46,7 @@ public static class NotificationCenter
 		list.RemoveAll(o => o == null);
 		Message msg = new Message(sender, msgName, data);
 		foreach (GameObject observer in list.ToArray())
-		{
-			if (observer != null)
-				observer.SendMessage(msgName, msg, SendMessageOptions.DontRequireReceiver);
-		}
+			observer.SendMessage(msgName, msg, SendMessageOptions.DontRequireReceiver);
 	}
 
 	public static void Clear()

@@ -29,10 +29,6 @@ public class PuzzleController : SingletonMonoBehaviour<PuzzleController> {
 	
 	protected override void Awake() {
 		base.Awake();
-		if (this != SingletonMonoBehaviour<PuzzleController>.Instance) {
-			return;
-		}
-		
 		_positionRest	= container.transform.localPosition;
 		
 		_fsm			= new StateManager<PuzzleController, ePUZZLE_STATE>();
@@ -49,7 +45,7 @@ public class PuzzleController : SingletonMonoBehaviour<PuzzleController> {
 		bool edit = ePUZZLE_STATE.ePuzzleEdit == _fsm.getCurrentState().getStateID();
 		if (Input.GetKeyDown(KeyCode.E) && !_simulating) {
 			_fsm.SetCurrentState(edit ? ePUZZLE_STATE.ePuzzleGame : ePUZZLE_STATE.ePuzzleEdit);
-		} else if (Input.GetKeyDown(KeyCode.S) && edit && null != _stage) {
+		} else if (Input.GetKeyDown(KeyCode.S) && edit) {
 			Stage stage = _stage.Clone();
 			stage.listBlock.Clear();
 			for (int i = 0; i < _items.Length; i++) {
@@ -74,7 +70,7 @@ public class PuzzleController : SingletonMonoBehaviour<PuzzleController> {
 		
 		// An uncleared stage costs its par in gauge; an infinite gauge is left as it is.
 		Record record				= GetRecord(stage);
-		if (null != record && 0 == record.state && SingletonMonoBehaviour<CoinController>.Instance.gaugeCount() != doc.infiniteGauge) {
+		if (0 == record.state && SingletonMonoBehaviour<CoinController>.Instance.gaugeCount() != doc.infiniteGauge) {
 			NotificationCenter.SendMessage(gameObject, "OnBtnUseGauge", stage.listHint.Count);
 		}
 		NotificationCenter.SendMessage(gameObject, "OnMsgChangeCount");
@@ -113,8 +109,7 @@ public class PuzzleController : SingletonMonoBehaviour<PuzzleController> {
 	}
 	
 	Record GetRecord(Stage stage) {
-		Records records				= Singleton<RecordContainer>.Instance.Info.GetCityInfo(stage.name);
-		return null == records ? null : records.GetRecordInfoByTagNum(stage.number);
+		return Singleton<RecordContainer>.Instance.Info.GetCityInfo(stage.name).GetRecordInfoByTagNum(stage.number);
 	}
 	
 	public int GetBlockCount() {
@@ -134,7 +129,7 @@ public class PuzzleController : SingletonMonoBehaviour<PuzzleController> {
 	
 	public PuzzleItem GetPuzzleItem(Vector3 position) {
 		Point point					= Coordinate.WorldToPuzzle(position);
-		if (null == _items || !Coordinate.Contains(point)) {
+		if (!Coordinate.Contains(point)) {
 			return null;
 		}
 		return _items[Coordinate.PuzzleToIndex(point)];
@@ -160,7 +155,7 @@ public class PuzzleController : SingletonMonoBehaviour<PuzzleController> {
 	/// that way: a block there is swapped, an empty cell just takes it.
 	/// </summary>
 	public bool ButtonPressProcess() {
-		if (null == _itemDown || _simulating) {
+		if (null == _itemDown) {
 			return false;
 		}
 		
@@ -337,16 +332,15 @@ public class PuzzleController : SingletonMonoBehaviour<PuzzleController> {
 	/// </summary>
 	void Clear(AppDocument doc) {
 		int stars					= 3 - Mathf.Max(0, doc.moveCount - _stage.listHint.Count);
-		Record record				= GetRecord(_stage);
-		if (stars <= 0 || null == record) {
+		if (stars <= 0) {
 			return;
 		}
 		
-		bool firstCoin				= 3 == stars && record.state < 3;
-		record.state				= Mathf.Max(record.state, stars);
-		
 		RecordInfo info				= Singleton<RecordContainer>.Instance.Info;
 		Records records				= info.GetCityInfo(_stage.name);
+		Record record				= records.GetRecordInfoByTagNum(_stage.number);
+		bool firstCoin				= 3 == stars && record.state < 3;
+		record.state				= Mathf.Max(record.state, stars);
 		Record next					= records.GetRecordInfoByTagNum(_stage.number + 1);
 		int city					= System.Array.IndexOf(info.cities, records) + 1;
 		if (null == next && city < info.cities.Length) {
@@ -370,8 +364,7 @@ public class PuzzleController : SingletonMonoBehaviour<PuzzleController> {
 	/// </summary>
 	void UpdateHintMark() {
 		int index					= Singleton<AppDocument>.Instance.hintIndex;
-		Record record				= null == _stage ? null : GetRecord(_stage);
-		bool show					= null != record && record.hint && index < _stage.listHint.Count;
+		bool show					= GetRecord(_stage).hint && index < _stage.listHint.Count;
 		for (int i = 0; i < hintMark.Length; i++) {
 			hintMark[i].active		= show;
 			if (show) {
@@ -388,9 +381,6 @@ public class PuzzleController : SingletonMonoBehaviour<PuzzleController> {
 	}
 	
 	void OnBtnHint() {
-		if (null == _stage) {
-			return;
-		}
 		hintPopup.record						= GetRecord(_stage);
 		hintPopup.transform.localScale			= Vector3.one;
 		hintPopup.GetComponent<PopupView>().Show(true);
@@ -402,9 +392,7 @@ public class PuzzleController : SingletonMonoBehaviour<PuzzleController> {
 	}
 	
 	void OnBtnStageRestart() {
-		if (null != _stage) {
-			LoadStage(_stage);
-		}
+		LoadStage(_stage);
 	}
 	
 	void OnBtnUndoPrev() {
@@ -418,7 +406,7 @@ public class PuzzleController : SingletonMonoBehaviour<PuzzleController> {
 		
 		AppDocument doc				= Singleton<AppDocument>.Instance;
 		doc.hintIndex				= values[values.Length - 1];
-		doc.moveCount				= Mathf.Max(0, doc.moveCount - 1);
+		doc.moveCount--;
 		NotificationCenter.SendMessage(gameObject, "OnMsgChangeCount");
 		UpdateHintMark();
 	}
@@ -441,7 +429,7 @@ public class PuzzleController : SingletonMonoBehaviour<PuzzleController> {
 		
 		Stage data					= list[index];
 		Record record				= GetRecord(data);
-		if (null == record || record.locked) {
+		if (record.locked) {
 			Debug.Log("stage locked");
 			return;
 		}
@@ -456,8 +444,6 @@ public class PuzzleController : SingletonMonoBehaviour<PuzzleController> {
 		
 		doc.stage					= index;
 		doc.Normalize();
-		doc.hintIndex				= 0;
-		doc.moveCount				= 0;
 		NotificationCenter.SendMessage(gameObject, "OnMsgChangeStage");
 		LoadStage(data);
 	}

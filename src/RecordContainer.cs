@@ -277,7 +277,7 @@ public class InventoryContainer : Singleton<InventoryContainer>
 }
 
 /// <summary>
-/// The saved settings (AppDocument.config). New fields keep their defaults when an older file is read.
+/// The saved settings (AppDocument.config).
 /// </summary>
 public class AppConfig
 {
@@ -333,10 +333,10 @@ public class Records
 		return count;
 	}
 	
-	// tag is the 1-based stage number; null when out of range.
+	// tag is the 1-based stage number; null past the last stage.
 	public Record GetRecordInfoByTagNum(int tag)
 	{
-		if (tag < 1 || tag > records.Length)
+		if (tag > records.Length)
 			return null;
 		return records[tag - 1];
 	}
@@ -380,7 +380,7 @@ public class RecordInfo
 			r.records = new Record[infos[i].listStage.Count];
 			for (int j = 0; j < r.records.Length; j++)
 			{
-				Record s = (saved != null && j < saved.records.Length && saved.records[j] != null) ? saved.records[j] : new Record();
+				Record s = (saved != null && j < saved.records.Length) ? saved.records[j] : new Record();
 				if (open)
 					s.locked = false;
 				open = s.state > 0;
@@ -389,8 +389,6 @@ public class RecordInfo
 			list[i] = r;
 		}
 		cities = list;
-		if (config == null)
-			config = new AppConfig();
 	}
 }
 

@@ -26,7 +26,7 @@ public class ShopItemList : GridContainer<ShopItem>
 		icon.MakePixelPerfect ();
 		AddButton(icon.gameObject, "OnShopItemTooltip");
 
-		var label = PlatformUI.AddSysLabel(item, model.name != null ? (string)model.name : model.id, 25, UIWidget.Pivot.Left);
+		var label = PlatformUI.AddSysLabel(item, model.name, 25, UIWidget.Pivot.Left);
 		label.transform.SetLocalPositionXY(-140, 0);
 
 		string priceText = Locale.GetString("owned");

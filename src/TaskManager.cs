@@ -9,8 +9,8 @@ using DrabeLor;
 /// </summary>
 public class TaskManager : AutoActivatorSingleton<TaskManager>
 {
-	Work _parallel = new Work("parallel", ExecutionType.PARALLEL);
-	Work _serial = new Work("serial", ExecutionType.SERIAL);
+	Work _parallel = new Work(ExecutionType.PARALLEL);
+	Work _serial = new Work(ExecutionType.SERIAL);
 
 	// Runs action in the Update of the frame that many frames after this one (one: the next frame).
 	public static void DoNextFrame(Action action, int frames)
@@ -40,21 +40,7 @@ public class TaskManager : AutoActivatorSingleton<TaskManager>
 
 	void Update()
 	{
-		Step(_parallel);
-		Step(_serial);
-	}
-
-	// An exception ends the work's routine, so its queue is dropped to keep it usable.
-	static void Step(Work work)
-	{
-		try
-		{
-			work.MoveNext();
-		}
-		catch (Exception e)
-		{
-			Debug.LogError(e.ToString());
-			work.Clear();
-		}
+		_parallel.MoveNext();
+		_serial.MoveNext();
 	}
 }

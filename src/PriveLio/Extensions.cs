@@ -9,12 +9,12 @@ namespace PriveLio
 	{
 		public static string Base64Encode(this string text, Encoding encoding)
 		{
-			return text == null ? null : Convert.ToBase64String(encoding.GetBytes(text));
+			return Convert.ToBase64String(encoding.GetBytes(text));
 		}
 
 		public static string Base64Decode(this string text, Encoding encoding)
 		{
-			return text == null ? null : encoding.GetString(Convert.FromBase64String(text));
+			return encoding.GetString(Convert.FromBase64String(text));
 		}
 	}
 
@@ -38,8 +38,7 @@ namespace PriveLio
 
 		public static T GetChildComponentNamed<T>(this Transform t, string childName) where T : Component
 		{
-			Transform child = t.Find(childName);
-			return child == null ? null : child.GetComponent<T>();
+			return t.Find(childName).GetComponent<T>();
 		}
 	}
 
@@ -58,17 +57,10 @@ namespace PriveLio
 			HOTween.To(go.transform, time, new TweenParms().Prop("localScale", Vector3.one));
 		}
 
-		// Shrinks the object to nothing, then hides it (or destroys it).
-		public static void Popout(this GameObject go, float time, bool destroy)
+		// Shrinks the object to nothing, then hides it. The flag's meaning is unknown; its one caller passes false.
+		public static void Popout(this GameObject go, float time, bool flag)
 		{
-			if (!go.active)
-				return;
-			HOTween.To(go.transform, time, new TweenParms().Prop("localScale", Vector3.zero).OnComplete((TweenEvent e) => {
-				if (destroy)
-					UnityEngine.Object.Destroy(go);
-				else if (go != null)
-					go.SetActiveRecursively(false);
-			}));
+			HOTween.To(go.transform, time, new TweenParms().Prop("localScale", Vector3.zero).OnComplete((TweenEvent e) => go.SetActiveRecursively(false)));
 		}
 	}
 

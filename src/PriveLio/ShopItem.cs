@@ -10,9 +10,7 @@ namespace PriveLio
 	}
 
 	/// <summary>
-	/// An item of the store. It grants gainCount of the inventory item gainID, or game money when
-	/// gainID is "money". price.name is the shown price (the coin amount for Coin), price.priceID
-	/// the store SKU.
+	/// A store item: grants gainCount of item gainID ("money": game money). price.name is shown, price.priceID the SKU.
 	/// </summary>
 	[Serializable]
 	public class ShopItem
@@ -36,8 +34,8 @@ namespace PriveLio
 
 		public bool IsCoinPrice() { return priceType == PriceType.Coin; }
 		public bool IsCashPrice() { return priceType == PriceType.Cash; }
-		public string GetPrice() { return price != null ? price.name : null; }
-		public string GetPriceID() { return price != null ? price.priceID : null; }
+		public string GetPrice() { return price.name; }
+		public string GetPriceID() { return price.priceID; }
 		public PriceType GetPriceType() { return priceType; }
 		public string GetActionTarget() { return actionTarget; }
 		public string GetActionMethod() { return actionMethod; }

@@ -50,22 +50,19 @@ namespace PriveLio
 
 		public static void Use(string id, int count)
 		{
-			InventoryItem item = inventory.Find(i => i.id == id);
-			if (item != null && !item.IsInfinite)
+			InventoryItem item = Get(id);
+			if (!item.IsInfinite)
 				item.count = Mathf.Max(0, item.count - count);
 		}
 
 		public static int GetItemCount(string id)
 		{
-			InventoryItem item = inventory.Find(i => i.id == id);
-			return item == null ? 0 : item.count;
+			return Get(id).count;
 		}
 
 		public static void Load()
 		{
-			inventory = new List<InventoryItem>();
-			if (Platform.Info.inventoryItems != null)
-				inventory.AddRange(Platform.Info.inventoryItems);
+			inventory = new List<InventoryItem>(Platform.Info.inventoryItems);
 			_balance = 0;
 			if (!PlayerPrefs.HasKey("wallet"))
 				return;
@@ -74,8 +71,7 @@ namespace PriveLio
 			for (int i = 1; i < parts.Length; ++i)
 			{
 				int eq = parts[i].LastIndexOf('=');
-				if (eq > 0)
-					int.TryParse(parts[i].Substring(eq + 1), out Get(parts[i].Substring(0, eq)).count);
+				int.TryParse(parts[i].Substring(eq + 1), out Get(parts[i].Substring(0, eq)).count);
 			}
 		}
 

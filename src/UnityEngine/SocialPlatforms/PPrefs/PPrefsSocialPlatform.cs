@@ -8,14 +8,11 @@ using PriveLio;
 namespace UnityEngine.SocialPlatforms.PPrefs
 {
 	/// <summary>
-	/// Offline leaderboards and achievements of one local player, kept in PlayerPrefs through
-	/// PlayerPrefsSerializer ("scores_" + board: every reported Score[], best first, at most 100;
-	/// "achieve_" + id: Achievement). Boards list each player's best score.
+	/// Offline boards and achievements in PlayerPrefs: "scores_" + board (Score[], best first), "achieve_" + id.
 	/// What is reported while this platform is active waits for ScoreoidSocialPlatform.SyncLocalData.
 	/// </summary>
 	public class PPrefsSocialPlatform : Singleton<PPrefsSocialPlatform>, ISocialPlatform
 	{
-		const int maxScores = 100;
 		LocalUser _localUser;
 
 		public bool NeedsOnlineSync
@@ -118,8 +115,6 @@ namespace UnityEngine.SocialPlatforms.PPrefs
 			List<Score> scores = LoadBoard(board);
 			scores.Add(new Score(board, score, localUser.id, DateTime.Now, string.Format("{0:N0} ", score) + suffix, 0));
 			scores.Sort((a, b) => b.value.CompareTo(a.value));
-			if (scores.Count > maxScores)
-				scores.RemoveRange(maxScores, scores.Count - maxScores);
 			PlayerPrefsSerializer.handleNonSerializable = true;
 			PlayerPrefsSerializer.Save("scores_" + board, scores.ToArray());
 			MarkOffline();
@@ -135,26 +130,16 @@ namespace UnityEngine.SocialPlatforms.PPrefs
 		public void LoadScores(ILeaderboard board, Action<bool> callback)
 		{
 			Leaderboard lb = (Leaderboard)board;
-			Leaderboard template = Platform.leaderboards.Find(l => l.id == lb.id);
-			if (template == null)
-			{
-				Platform.SafeCallback(callback, false);
-				return;
-			}
 			List<Score> scores = Best(lb.id, lb.timeScope);
 			List<IScore> page = new List<IScore>();
-			int from = Mathf.Max(1, lb.range.from);
-			for (int i = 0; i < scores.Count; ++i)
-			{
-				if (i + 1 >= from && (lb.range.count <= 0 || i + 1 < from + lb.range.count))
-					page.Add(scores[i]);
-			}
+			for (int i = lb.range.from - 1; i < scores.Count && i < lb.range.from - 1 + lb.range.count; ++i)
+				page.Add(scores[i]);
 			Score mine = scores.Find(s => s.userID == localUser.id);
 			if (mine != null)
 				lb.SetLocalUserScore(mine);
 			lb.SetMaxRange((uint)scores.Count);
 			lb.SetScores(page.ToArray());
-			lb.SetTitle(template.title);
+			lb.SetTitle(Platform.leaderboards.Find(l => l.id == lb.id).title);
 			Platform.SafeCallback(callback, true);
 		}
 

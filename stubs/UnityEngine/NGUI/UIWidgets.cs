@@ -3,7 +3,7 @@ using UnityEngine;
 
 public class UIWidget : MonoBehaviour
 {
-	public enum Pivot { TopLeft, Top, TopRight, Left, Center, Right, BottomLeft, Bottom, BottomRight }
+	public enum Pivot { Left = 3, Center, Right }
 
 	Color mColor = Color.white;
 	Pivot mPivot = Pivot.Center;
@@ -40,7 +40,7 @@ public class UITiledSprite : UISlicedSprite { }
 
 public class UIFilledSprite : UISprite
 {
-	public enum FillDirection { Horizontal, Vertical, Radial90, Radial180, Radial360 }
+	public enum FillDirection { Vertical = 1 }
 
 	public FillDirection fillDirection { get; set; }
 	public float fillAmount { get; set; } = 1f;

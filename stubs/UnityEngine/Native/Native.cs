@@ -8,8 +8,6 @@ public static class NativeDialog
 	static Action<int> onButton;
 	static Action<string> onText;
 
-	public static bool IsOpen => onButton != null || onText != null;
-
 	// A new dialog replaces an open one.
 	public static void ShowAlert(string title, string message, string[] buttons, Action<int> onButton)
 	{

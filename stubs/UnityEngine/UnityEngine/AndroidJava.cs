@@ -4,15 +4,10 @@ using System.Linq;
 namespace UnityEngine {
 public class AndroidJavaObject : IDisposable {
 	protected string className;
-	public AndroidJavaObject(string className, params object[] args) { this.className = className; Print("new " + className, args); }
 	protected AndroidJavaObject() { }
 	static string Arg(object a) => a is string s ? "\"" + s + "\"" : a is AndroidJavaObject j ? j.className : a == null ? "null" : a.ToString();
 	protected static void Print(string what, object[] args) => Debug.Log("JAVA " + what + "(" + string.Join(", ", (args ?? new object[0]).Select(Arg)) + ")");
-	public void Call(string methodName, params object[] args) => Print(className + "." + methodName, args);
-	public T Call<T>(string methodName, params object[] args) { Call(methodName, args); return Result<T>(className + "." + methodName + "()"); }
 	public void CallStatic(string methodName, params object[] args) => Print(className + "." + methodName, args);
-	public T CallStatic<T>(string methodName, params object[] args) { CallStatic(methodName, args); return Result<T>(className + "." + methodName + "()"); }
-	public T Get<T>(string fieldName) => Result<T>(className + "." + fieldName);
 	public T GetStatic<T>(string fieldName) => Result<T>(className + "." + fieldName);
 	static T Result<T>(string name) => typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject { className = name } : default;
 	public void Dispose() { }

@@ -3,15 +3,11 @@ using System.Linq;
 namespace UnityEngine {
 public class Camera : Behaviour {
 	public float orthographicSize { get; set; } = 5;
-	public bool orthographic { get; set; } = true;
 	public float aspect => (float)Screen.width / Screen.height;
 	public int cullingMask { get; set; } = -1;
 	public float depth { get; set; }
-	public float nearClipPlane { get; set; } = 0.3f;
-	public float farClipPlane { get; set; } = 1000;
-	public Color backgroundColor { get; set; }
-	public float pixelWidth => Screen.width;
-	public float pixelHeight => Screen.height;
+	public float nearClipPlane { get; } = 0.3f;
+	public float farClipPlane { get; } = 1000;
 	public static Camera[] allCameras => Engine.live.Where(g => g._active).SelectMany(g => g.comps).OfType<Camera>().Where(c => c.enabled).OrderBy(c => c.depth).ToArray();
 	public static Camera main { get { var all = Engine.live.Where(g => g._active).SelectMany(g => g.comps).OfType<Camera>().Where(c => c.enabled).ToArray(); return all.FirstOrDefault(c => c.go.tag == "MainCamera") ?? all.FirstOrDefault(); } }
 	public Vector3 ScreenToWorldPoint(Vector3 p) {
@@ -22,8 +18,6 @@ public class Camera : Behaviour {
 		var c = transform.position;
 		return new Vector3(((w.x - c.x) / (orthographicSize * aspect) + 1) / 2 * Screen.width, ((w.y - c.y) / orthographicSize + 1) / 2 * Screen.height, w.z - c.z);
 	}
-	public Vector3 ViewportToWorldPoint(Vector3 p) => ScreenToWorldPoint(new Vector3(p.x * Screen.width, p.y * Screen.height, p.z));
-	public Vector3 WorldToViewportPoint(Vector3 w) { var s = WorldToScreenPoint(w); return new Vector3(s.x / Screen.width, s.y / Screen.height, s.z); }
 	public Ray ScreenPointToRay(Vector3 p) => new Ray(ScreenToWorldPoint(new Vector3(p.x, p.y, nearClipPlane)), Vector3.forward);
 }
 }

@@ -11,7 +11,7 @@ public static class Engine {
 	internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
 	internal static readonly List<Invocation> invokes = new List<Invocation>();
 	internal static bool dormantMode;
-	internal static string pendingLevel, loadedLevel = "";
+	internal static string pendingLevel;
 	static int depth;
 	static readonly List<Component> pending = new List<Component>();
 	static readonly List<Object> destroyQueue = new List<Object>();
@@ -23,16 +23,10 @@ public static class Engine {
 
 	public static void RegisterScene(string name, Action build) => scenes[name] = build;
 	public static void RegisterPrefab(string path, Func<GameObject> build) { prefabs[path] = build; assets.Remove(path); }
-	public static void RegisterAsset(string path, Object asset) {
-		if (asset is GameObject g && g.live) MakeDormant(g);
-		assets[path] = asset;
-	}
-	static void MakeDormant(GameObject g) { g.dormant = true; live.Remove(g); foreach (var c in g.transform.children) MakeDormant(c.go); }
 
 	public static void LoadLevelNow(string name) {
 		if (!scenes.TryGetValue(name, out var build)) { Debug.LogError("Level '" + name + "' couldn't be loaded because it is not registered"); return; }
 		foreach (var g in live.ToArray()) if (g.transform.parent == null && !g.keep) DestroyNow(g);
-		loadedLevel = name;
 		Build(false, () => { build(); return 0; });
 	}
 
@@ -42,7 +36,7 @@ public static class Engine {
 		Input.NextFrame();
 		var all = live.SelectMany(g => g.comps).OfType<MonoBehaviour>().ToArray();
 		foreach (var c in all)
-			if (Runs(c) && !c.started) { c.started = true; if (Message(c, "Start") is IEnumerator e) StartCoroutine(c, e, null); }
+			if (Runs(c) && !c.started) { c.started = true; if (Message(c, "Start") is IEnumerator e) StartCoroutine(c, e); }
 		foreach (var c in all) if (Runs(c) && c.started) Message(c, "Update");
 		foreach (var i in invokes.ToArray()) {
 			if (i.dead || i.owner.destroyed) { i.dead = true; continue; }
@@ -128,10 +122,10 @@ public static class Engine {
 		if (c is MonoBehaviour mb) StopCoroutines(mb);
 	}
 
-	internal static Coroutine StartCoroutine(MonoBehaviour mb, IEnumerator routine, string name) {
+	internal static Coroutine StartCoroutine(MonoBehaviour mb, IEnumerator routine) {
 		if (routine == null) return null;
 		if (!mb.go.live || !mb.go._active) { Debug.LogError("Coroutine couldn't be started because the the game object '" + mb.name + "' is inactive!"); return null; }
-		var co = new Coroutine { owner = mb, routine = routine, name = name };
+		var co = new Coroutine { owner = mb, routine = routine };
 		coroutines.Add(co);
 		Advance(co);
 		return co;

@@ -7,7 +7,6 @@ public sealed class GameObject : Object {
 	internal bool keep, dormant, _active = true;
 	internal Func<GameObject> factory;
 	internal bool live => !dormant && !destroyed;
-	public GameObject() : this("New Game Object") { }
 	public GameObject(string name, params Type[] components) {
 		this.name = name;
 		dormant = Engine.dormantMode;
@@ -22,13 +21,11 @@ public sealed class GameObject : Object {
 	public int layer { get; set; }
 	public bool active { get => _active; set => Engine.SetActive(this, value); }
 	public void SetActiveRecursively(bool state) { active = state; foreach (var c in transform.children.ToArray()) c.go.SetActiveRecursively(state); }
-	public bool CompareTag(string t) => tag == t;
 	public AudioSource audio => GetComponent<AudioSource>();
 	public Collider collider => GetComponent<Collider>();
 	public Camera camera => GetComponent<Camera>();
 	public Renderer renderer => GetComponent<Renderer>();
 	public ParticleEmitter particleEmitter => GetComponent<ParticleEmitter>();
-	public GUITexture guiTexture => GetComponent<GUITexture>();
 
 	public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
 	public Component AddComponent(string className) {
@@ -39,7 +36,7 @@ public sealed class GameObject : Object {
 	public Component AddComponent(Type type) {
 		if (!typeof(Component).IsAssignableFrom(type) || type.IsAbstract || type == typeof(Transform)) { Debug.LogError("AddComponent: cannot add " + type); return null; }
 		foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
-			foreach (var rt in new[] { rc.m_Type0, rc.m_Type1 }) if (rt != null && GetComponent(rt) == null) AddComponent(rt);
+			if (rc.m_Type0 != null && GetComponent(rc.m_Type0) == null) AddComponent(rc.m_Type0);
 		var c = (Component)Activator.CreateInstance(type);
 		c.go = this;
 		comps.Add(c);
@@ -49,7 +46,6 @@ public sealed class GameObject : Object {
 	public Component GetComponent(Type type) { foreach (var c in comps) if (type.IsInstanceOfType(c)) return c; return null; }
 	public T GetComponent<T>() where T : Component => (T)GetComponent(typeof(T));
 	public T[] GetComponents<T>() where T : Component => comps.FindAll(c => c is T).ConvertAll(c => (T)c).ToArray();
-	public T GetComponentInChildren<T>() where T : Component { var a = GetComponentsInChildren<T>(); return a.Length > 0 ? a[0] : null; }
 	public T[] GetComponentsInChildren<T>(bool includeInactive = false) where T : Component {
 		var r = new List<T>();
 		Collect(this, includeInactive, r);
@@ -71,10 +67,6 @@ public sealed class GameObject : Object {
 		if (!any && options == SendMessageOptions.RequireReceiver) Debug.LogError("SendMessage " + methodName + " has no receiver! (" + name + ")");
 	}
 	public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
-	public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) {
-		SendMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
-		foreach (var ch in transform.children.ToArray()) ch.go.BroadcastMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
-	}
 
 	public static GameObject Find(string name) {
 		if (name.Contains("/")) {
@@ -84,8 +76,5 @@ public sealed class GameObject : Object {
 		}
 		return Engine.live.Find(g => g._active && g.name == name);
 	}
-	public static GameObject FindWithTag(string tag) => Engine.live.Find(g => g._active && g.tag == tag);
-	public static GameObject FindGameObjectWithTag(string tag) => FindWithTag(tag);
-	public static GameObject[] FindGameObjectsWithTag(string tag) => Engine.live.FindAll(g => g._active && g.tag == tag).ToArray();
 }
 }

@@ -7,31 +7,24 @@ public struct Rect {
 	public float yMin => y;
 	public float xMax => x + width;
 	public float yMax => y + height;
-	public Vector2 center => new Vector2(x + width / 2, y + height / 2);
-	public bool Contains(Vector2 p) => p.x >= xMin && p.x < xMax && p.y >= yMin && p.y < yMax;
 	public override string ToString() => $"(x:{x:F2}, y:{y:F2}, width:{width:F2}, height:{height:F2})";
 }
 public struct Bounds {
 	public Vector3 center, extents;
 	public Bounds(Vector3 center, Vector3 size) { this.center = center; extents = size * 0.5f; }
-	public Vector3 size { get => extents * 2; set => extents = value * 0.5f; }
+	public Vector3 size => extents * 2;
 	public Vector3 min { get => center - extents; set => SetMinMax(value, max); }
 	public Vector3 max { get => center + extents; set => SetMinMax(min, value); }
 	public void SetMinMax(Vector3 mn, Vector3 mx) { extents = (mx - mn) * 0.5f; center = mn + extents; }
-	public void Encapsulate(Vector3 p) => SetMinMax(Vector3.Min(min, p), Vector3.Max(max, p));
-	public bool Contains(Vector3 p) => p.x >= min.x && p.x <= max.x && p.y >= min.y && p.y <= max.y && p.z >= min.z && p.z <= max.z;
 	public override string ToString() => $"Center: {center}, Extents: {extents}";
 }
 public struct Ray {
 	public Vector3 origin, direction;
 	public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction.normalized; }
-	public Vector3 GetPoint(float d) => origin + direction * d;
 	public override string ToString() => $"Origin: {origin}, Dir: {direction}";
 }
 public struct RaycastHit {
 	public Collider collider { get; internal set; }
-	public Vector3 point { get; internal set; }
 	public float distance { get; internal set; }
-	public Transform transform => collider == null ? null : collider.transform;
 }
 }

@@ -2,27 +2,21 @@
 using System.Collections.Generic;
 namespace UnityEngine {
 public enum KeyCode {
-	None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
+	Return = 13, Escape = 27, Space = 32,
 	Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
 	A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-	Delete = 127, UpArrow = 273, DownArrow, RightArrow, LeftArrow, Menu = 319,
-	Mouse0 = 323, Mouse1, Mouse2
+	UpArrow = 273, DownArrow, RightArrow, LeftArrow
 }
 public static class Input {
 	static bool held, wasHeld, down, up;
-	static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>(), prevKeys = new HashSet<KeyCode>(), keysDown = new HashSet<KeyCode>(), keysUp = new HashSet<KeyCode>();
+	static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>(), prevKeys = new HashSet<KeyCode>(), keysDown = new HashSet<KeyCode>();
 	public static Vector3 mousePosition { get; private set; }
-	public static int touchCount => 0;
-	public static bool anyKey => held || keys.Count > 0;
-	public static bool anyKeyDown => down || keysDown.Count > 0;
-	public static bool multiTouchEnabled { get; set; }
 	public static void SetMouse(bool held, Vector3 screenPosition) { Input.held = held; mousePosition = screenPosition; }
 	public static void SetKey(KeyCode key, bool held) { if (held) keys.Add(key); else keys.Remove(key); }
 	internal static void NextFrame() {
 		down = held && !wasHeld; up = !held && wasHeld; wasHeld = held;
-		keysDown.Clear(); keysUp.Clear();
+		keysDown.Clear();
 		foreach (var k in keys) if (!prevKeys.Contains(k)) keysDown.Add(k);
-		foreach (var k in prevKeys) if (!keys.Contains(k)) keysUp.Add(k);
 		prevKeys.Clear(); prevKeys.UnionWith(keys);
 	}
 	public static bool GetMouseButton(int button) => button == 0 && held;
@@ -30,7 +24,5 @@ public static class Input {
 	public static bool GetMouseButtonUp(int button) => button == 0 && up;
 	public static bool GetKey(KeyCode key) => keys.Contains(key);
 	public static bool GetKeyDown(KeyCode key) => keysDown.Contains(key);
-	public static bool GetKeyUp(KeyCode key) => keysUp.Contains(key);
-	public static float GetAxis(string axisName) => 0;
 }
 }

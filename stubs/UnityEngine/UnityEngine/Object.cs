@@ -11,7 +11,6 @@ public class Object {
 		get => this is Component c && !ReferenceEquals(c.go, null) ? c.go.name : _name;
 		set { if (this is Component c && !ReferenceEquals(c.go, null)) c.go.name = value; else _name = value; }
 	}
-	public int GetInstanceID() => id;
 	public override string ToString() => name + " (" + GetType().FullName + ")";
 	public override bool Equals(object o) => ReferenceEquals(o, this) || (o == null && destroyed);
 	public override int GetHashCode() => id;
@@ -21,7 +20,6 @@ public class Object {
 	public static implicit operator bool(Object o) => !Dead(o);
 
 	public static void Destroy(Object obj) => Engine.QueueDestroy(obj);
-	public static void Destroy(Object obj, float t) => Engine.QueueDestroy(obj);
 	public static void DestroyObject(Object obj) => Engine.QueueDestroy(obj);
 	public static void DestroyImmediate(Object obj) => Engine.DestroyNow(obj);
 	public static void DontDestroyOnLoad(Object target) { var g = target as GameObject ?? (target as Component)?.go; if (g != null) g.keep = true; }

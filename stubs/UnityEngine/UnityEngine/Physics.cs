@@ -3,14 +3,11 @@ using System.Collections.Generic;
 namespace UnityEngine {
 public static class Physics {
 	public static bool Raycast(Ray ray, out RaycastHit hitInfo) => Raycast(ray, out hitInfo, Mathf.Infinity, -1);
-	public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance) => Raycast(ray, out hitInfo, distance, -1);
 	public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance, int layerMask) {
 		var all = RaycastAll(ray, distance, layerMask);
 		hitInfo = all.Length > 0 ? all[0] : default;
 		return all.Length > 0;
 	}
-	public static bool Raycast(Ray ray) => Raycast(ray, out _);
-	public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance = Mathf.Infinity, int layerMask = -1) => Raycast(new Ray(origin, direction), out hitInfo, distance, layerMask);
 	// Every hit, nearest first.
 	public static RaycastHit[] RaycastAll(Ray ray, float distance = Mathf.Infinity, int layerMask = -1) {
 		var r = new List<RaycastHit>();
@@ -23,10 +20,7 @@ public static class Physics {
 }
 public class Collider : Component {
 	public bool enabled = true;
-	public bool isTrigger;
-	public PhysicMaterial material;
 	internal virtual bool Box(out Vector3 min, out Vector3 max) { min = max = Vector3.zero; return false; }
-	public Bounds bounds { get { Box(out var mn, out var mx); var b = new Bounds(); b.SetMinMax(mn, mx); return b; } }
 	public bool Raycast(Ray ray, out RaycastHit hitInfo, float distance) {
 		hitInfo = default;
 		if (!enabled || destroyed || !go.live || !go._active || !Box(out var mn, out var mx)) return false;
@@ -41,7 +35,7 @@ public class Collider : Component {
 		}
 		// Like Unity, a ray that starts inside the box does not hit it.
 		if (t0 > t1 || t0 < 0 || t0 > distance) return false;
-		hitInfo = new RaycastHit { collider = this, distance = t0, point = ray.GetPoint(t0) };
+		hitInfo = new RaycastHit { collider = this, distance = t0 };
 		return true;
 	}
 }

@@ -43,12 +43,9 @@ public static class PlayerPrefs {
 	}
 	public static bool HasKey(string key) => Data.ContainsKey(key);
 	public static void DeleteKey(string key) { if (Data.Remove(key)) Save(); }
-	public static void DeleteAll() { Data.Clear(); Save(); }
 	public static void SetString(string key, string value) => Set(key, value ?? "");
 	public static void SetInt(string key, int value) => Set(key, value);
-	public static void SetFloat(string key, float value) => Set(key, value);
 	public static string GetString(string key, string defaultValue = "") => Data.TryGetValue(key, out var v) && v is string s ? s : defaultValue;
 	public static int GetInt(string key, int defaultValue = 0) => Data.TryGetValue(key, out var v) && v is int i ? i : defaultValue;
-	public static float GetFloat(string key, float defaultValue = 0) => Data.TryGetValue(key, out var v) && v is float f ? f : defaultValue;
 }
 }

@@ -37,9 +37,7 @@ public static class Resources {
 		}
 		return cache[key] = o;
 	}
-	public static T Load<T>(string path) where T : Object => (T)Load(path, typeof(T));
 	public static Object[] LoadAll(string path, Type systemTypeInstance) =>
 		Engine.assets.Where(kv => kv.Key.StartsWith(path) && systemTypeInstance.IsInstanceOfType(kv.Value)).Select(kv => kv.Value).ToArray();
-	public static void UnloadUnusedAssets() { }
 }
 }

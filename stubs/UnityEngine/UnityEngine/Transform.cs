@@ -9,23 +9,14 @@ public class Transform : Component, IEnumerable {
 	public Vector3 localPosition { get; set; }
 	public Vector3 localScale { get; set; } = Vector3.one;
 	public Quaternion localRotation { get; set; } = Quaternion.identity;
-	public Vector3 localEulerAngles { get => localRotation.eulerAngles; set => localRotation = Quaternion.Euler(value); }
-	public Quaternion rotation { get => _parent == null ? localRotation : _parent.rotation * localRotation; set => localRotation = _parent == null ? value : Quaternion.Euler(value.eulerAngles - _parent.rotation.eulerAngles); }
-	public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
+	public Vector3 localEulerAngles { set => localRotation = Quaternion.Euler(value); }
 	public Vector3 lossyScale => _parent == null ? localScale : Vector3.Scale(_parent.lossyScale, localScale);
 	public Vector3 position {
 		get => _parent == null ? localPosition : _parent.TransformPoint(localPosition);
 		set => localPosition = _parent == null ? value : _parent.InverseTransformPoint(value);
 	}
-	public Vector3 right => Vector3.right;
-	public Vector3 up => Vector3.up;
-	public Vector3 forward => Vector3.forward;
 	public Vector3 TransformPoint(Vector3 p) => position + Vector3.Scale(p, lossyScale);
 	public Vector3 InverseTransformPoint(Vector3 p) => Div(p - position, lossyScale);
-	public Vector3 TransformDirection(Vector3 d) => d;
-	public Vector3 InverseTransformDirection(Vector3 d) => d;
-	public void Translate(Vector3 d) => position += d;
-	public void Translate(float x, float y, float z) => Translate(new Vector3(x, y, z));
 	static Vector3 Div(Vector3 a, Vector3 b) => new Vector3(b.x == 0 ? a.x : a.x / b.x, b.y == 0 ? a.y : a.y / b.y, b.z == 0 ? a.z : a.z / b.z);
 	// Like Unity, re-parenting keeps the world position and scale.
 	public Transform parent {
@@ -40,12 +31,9 @@ public class Transform : Component, IEnumerable {
 			localScale = value == null ? ws : Div(ws, value.lossyScale);
 		}
 	}
-	public Transform root => _parent == null ? this : _parent.root;
 	public int childCount => children.Count;
 	public Transform GetChild(int index) => children[index];
 	public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
-	public bool IsChildOf(Transform p) { for (var t = this; t != null; t = t._parent) if (t == p) return true; return false; }
-	public void DetachChildren() { foreach (var c in children.ToArray()) c.parent = null; }
 	public Transform Find(string name) {
 		Transform t = this;
 		foreach (var part in name.Split('/')) { t = t.children.Find(c => c.name == part); if (t == null) return null; }

@@ -9,13 +9,9 @@ public struct Vector2 {
 	public float magnitude => (float)Math.Sqrt(x * x + y * y);
 	public static Vector2 operator +(Vector2 a, Vector2 b) => new Vector2(a.x + b.x, a.y + b.y);
 	public static Vector2 operator -(Vector2 a, Vector2 b) => new Vector2(a.x - b.x, a.y - b.y);
-	public static Vector2 operator -(Vector2 a) => new Vector2(-a.x, -a.y);
 	public static Vector2 operator *(Vector2 a, float d) => new Vector2(a.x * d, a.y * d);
-	public static Vector2 operator /(Vector2 a, float d) => new Vector2(a.x / d, a.y / d);
 	public static bool operator ==(Vector2 a, Vector2 b) => (a - b).magnitude < 1e-5f;
 	public static bool operator !=(Vector2 a, Vector2 b) => !(a == b);
-	public static implicit operator Vector3(Vector2 v) => new Vector3(v.x, v.y, 0);
-	public static implicit operator Vector2(Vector3 v) => new Vector2(v.x, v.y);
 	public override bool Equals(object o) => o is Vector2 v && v.x == x && v.y == y;
 	public override int GetHashCode() => x.GetHashCode() ^ y.GetHashCode() << 2;
 	public override string ToString() => $"({x:F1}, {y:F1})";
@@ -35,20 +31,14 @@ public struct Vector3 {
 	public float sqrMagnitude => x * x + y * y + z * z;
 	public float magnitude => (float)Math.Sqrt(sqrMagnitude);
 	public Vector3 normalized { get { float m = magnitude; return m > 1e-5f ? this / m : zero; } }
-	public void Normalize() { this = normalized; }
-	public float this[int i] { get => i == 0 ? x : i == 1 ? y : z; set { if (i == 0) x = value; else if (i == 1) y = value; else z = value; } }
-	public static float Distance(Vector3 a, Vector3 b) => (a - b).magnitude;
-	public static float Dot(Vector3 a, Vector3 b) => a.x * b.x + a.y * b.y + a.z * b.z;
+	public float this[int i] => i == 0 ? x : i == 1 ? y : z;
 	public static Vector3 Scale(Vector3 a, Vector3 b) => new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
 	public static Vector3 Lerp(Vector3 a, Vector3 b, float t) { t = Mathf.Clamp01(t); return a + (b - a) * t; }
-	public static Vector3 MoveTowards(Vector3 a, Vector3 b, float d) { var v = b - a; float m = v.magnitude; return m <= d || m == 0 ? b : a + v / m * d; }
 	public static Vector3 Min(Vector3 a, Vector3 b) => new Vector3(Math.Min(a.x, b.x), Math.Min(a.y, b.y), Math.Min(a.z, b.z));
 	public static Vector3 Max(Vector3 a, Vector3 b) => new Vector3(Math.Max(a.x, b.x), Math.Max(a.y, b.y), Math.Max(a.z, b.z));
 	public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
 	public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
-	public static Vector3 operator -(Vector3 a) => new Vector3(-a.x, -a.y, -a.z);
 	public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
-	public static Vector3 operator *(float d, Vector3 a) => a * d;
 	public static Vector3 operator /(Vector3 a, float d) => new Vector3(a.x / d, a.y / d, a.z / d);
 	public static bool operator ==(Vector3 a, Vector3 b) => (a - b).sqrMagnitude < 1e-10f;
 	public static bool operator !=(Vector3 a, Vector3 b) => !(a == b);
@@ -63,9 +53,6 @@ public struct Quaternion {
 	// Only Euler angles are kept (in x, y, z); w = 1 marks it as a rotation.
 	public static Quaternion Euler(float x, float y, float z) => new Quaternion(x, y, z, 1);
 	public static Quaternion Euler(Vector3 e) => Euler(e.x, e.y, e.z);
-	public Vector3 eulerAngles { get => new Vector3(x, y, z); set { x = value.x; y = value.y; z = value.z; w = 1; } }
-	public static Quaternion operator *(Quaternion a, Quaternion b) => Euler(a.x + b.x, a.y + b.y, a.z + b.z);
-	public static Vector3 operator *(Quaternion q, Vector3 v) => v;
 	public static bool operator ==(Quaternion a, Quaternion b) => a.x == b.x && a.y == b.y && a.z == b.z;
 	public static bool operator !=(Quaternion a, Quaternion b) => !(a == b);
 	public override bool Equals(object o) => o is Quaternion q && q == this;

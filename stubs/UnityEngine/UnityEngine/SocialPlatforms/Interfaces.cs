@@ -80,5 +80,5 @@ namespace UnityEngine.SocialPlatforms
 
 	public enum TimeScope { Today, Week, AllTime }
 
-	public enum UserScope { Global, FriendsOnly }
+	public enum UserScope { Global }
 }

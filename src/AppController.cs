@@ -1,12 +1,15 @@
 using UnityEngine;
+using System.Collections;
 
 /// <summary>
 /// Kept across scenes: starts the PriveLio platform, plays the music and refills the gauge, one every
-/// timeTick seconds below maxGauge; each second the remaining seconds go out as gaugeTimeInit.
+/// timeTick seconds below maxGauge; each second the remaining seconds go out as gaugeTimeInit. While the
+/// Puzzle scene runs, its UIController gives the free hints when they are due.
 /// </summary>
 public class AppController : SingletonMonoBehaviour<AppController>
 {
 	int _remain;
+	UIController _freeHintsUI;
 	
 	protected override void Awake()
 	{
@@ -21,6 +24,26 @@ public class AppController : SingletonMonoBehaviour<AppController>
 		
 		_remain = (int)Singleton<AppDocument>.Instance.timeTick;
 		InvokeRepeating("GaugeTimer", 1.0f, 1.0f);
+	}
+	
+	void Update()
+	{
+		UIController ui = SingletonMonoBehaviour<UIController>.Instance;
+		if (ui != null && ui != _freeHintsUI)
+		{
+			_freeHintsUI = ui;
+			ui.StartCoroutine(FreeHints(ui));
+		}
+	}
+	
+	IEnumerator FreeHints(UIController ui)
+	{
+		AppDocument doc = Singleton<AppDocument>.Instance;
+		while (true)
+		{
+			yield return ui.StartCoroutine(ui.AddHintsCountProcess(doc.FreeHintsWait(), 5, true));
+			doc.NextFreeHints();
+		}
 	}
 	
 	void GaugeTimer()

@@ -20,6 +20,7 @@ public class AppDocument : Singleton<AppDocument>
 	
 	const int freeHintsNotificationID = 1;
 	const int freeHintsDelay = 24 * 60 * 60;
+	const string freeHintsKey = "freeHintsTime";
 	
 	public AppConfig config
 	{
@@ -46,5 +47,25 @@ public class AppDocument : Singleton<AppDocument>
 		NativeNotification.Cancel(freeHintsNotificationID);
 		if (config.tip)
 			NativeNotification.Schedule(freeHintsNotificationID, freeHintsDelay, "Free hints", "Free hints are waiting for you!");
+	}
+	
+	/// <summary>
+	/// Seconds left until the free hints are due. The due time is kept in PlayerPrefs; the first run starts it.
+	/// </summary>
+	public float FreeHintsWait()
+	{
+		if (!PlayerPrefs.HasKey(freeHintsKey))
+			NextFreeHints();
+		System.TimeSpan left = System.DateTime.Parse(PlayerPrefs.GetString(freeHintsKey)) - System.DateTime.UtcNow;
+		return Mathf.Max(0f, (float)left.TotalSeconds);
+	}
+	
+	/// <summary>
+	/// The next free hints are due after freeHintsDelay, and with tips on their notice is scheduled.
+	/// </summary>
+	public void NextFreeHints()
+	{
+		PlayerPrefs.SetString(freeHintsKey, System.DateTime.UtcNow.AddSeconds(freeHintsDelay).ToString());
+		FreeHintsNotificaton();
 	}
 }

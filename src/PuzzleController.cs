@@ -51,13 +51,24 @@ public class PuzzleController : SingletonMonoBehaviour<PuzzleController> {
 			for (int i = 0; i < _items.Length; i++) {
 				stage.listBlock.Add(_items[i].value);
 			}
-			stage.Save(stage.name);
-			Debug.Log(string.Format("Stage saved: {0} {1}", stage.name, stage.number));
+			// Blocks in mid-air fall into place; a board with three equal blocks in a line is refused.
+			stage.Normalize();
+			if (stage.IsValid()) {
+				stage.Save(stage.name);
+				Debug.Log(string.Format("Stage saved: {0} {1}", stage.name, stage.number));
+			} else {
+				Debug.Log(string.Format("Stage not saved: {0} {1} has three equal blocks in a line", stage.name, stage.number));
+			}
 		}
 		_fsm.Update();
 	}
 	
 	public void LoadStage(Stage stage) {
+		LoadStage(stage, true);
+	}
+	
+	// A restart loads the stage again without charging the gauge: only entering a stage costs.
+	void LoadStage(Stage stage, bool charge) {
 		AppDocument doc				= Singleton<AppDocument>.Instance;
 		_stage						= stage;
 		_history.Clear();
@@ -70,7 +81,7 @@ public class PuzzleController : SingletonMonoBehaviour<PuzzleController> {
 		
 		// An uncleared stage costs its par in gauge; an infinite gauge is left as it is.
 		Record record				= GetRecord(stage);
-		if (0 == record.state && SingletonMonoBehaviour<CoinController>.Instance.gaugeCount() != doc.infiniteGauge) {
+		if (charge && 0 == record.state && SingletonMonoBehaviour<CoinController>.Instance.gaugeCount() != doc.infiniteGauge) {
 			NotificationCenter.SendMessage(gameObject, "OnBtnUseGauge", stage.listHint.Count);
 		}
 		NotificationCenter.SendMessage(gameObject, "OnMsgChangeCount");
@@ -392,7 +403,7 @@ public class PuzzleController : SingletonMonoBehaviour<PuzzleController> {
 	}
 	
 	void OnBtnStageRestart() {
-		LoadStage(_stage);
+		LoadStage(_stage, false);
 	}
 	
 	void OnBtnUndoPrev() {

@@ -281,13 +281,24 @@ public class InventoryContainer : Singleton<InventoryContainer>
 /// </summary>
 public class AppConfig
 {
-	[XmlAttribute("bgm")] public bool bgm = true;
-	[XmlAttribute("sfx")] public bool sfx = true;
-	[XmlAttribute("tip")] public bool tip = true;
+	[XmlAttribute("bgm")]
+	public bool bgm = true;
+	
+	[XmlAttribute("sfx")]
+	public bool sfx = true;
+	
+	[XmlAttribute("tip")]
+	public bool tip = true;
+	
 	// Legacy hint count, copied once into the inventory by CoinController: the first-run hints.
-	[XmlAttribute("hint")] public int hint = 3;
-	[XmlAttribute("isCoinUpdate")] public bool isCoinUpdate = false;
-	[XmlAttribute("isUpdateVer")] public int isUpdateVer = 0;
+	[XmlAttribute("hint")]
+	public int hint = 3;
+	
+	[XmlAttribute("isCoinUpdate")]
+	public bool isCoinUpdate = false;
+	
+	[XmlAttribute("isUpdateVer")]
+	public int isUpdateVer = 0;
 }
 
 /// <summary>
@@ -295,9 +306,14 @@ public class AppConfig
 /// </summary>
 public class Record
 {
-	[XmlAttribute("locked")] public bool locked = true;
-	[XmlAttribute("state")] public int state = 0;
-	[XmlAttribute("hint")] public bool hint = false;
+	[XmlAttribute("locked")]
+	public bool locked = true;
+	
+	[XmlAttribute("state")]
+	public int state = 0;
+	
+	[XmlAttribute("hint")]
+	public bool hint = false;
 }
 
 /// <summary>
@@ -305,8 +321,12 @@ public class Record
 /// </summary>
 public class Records
 {
-	[XmlAttribute("name")] public string name = string.Empty;
-	[XmlArray("stages")] [XmlArrayItem("stage")] public Record[] records = new Record[0];
+	[XmlAttribute("name")]
+	public string name = string.Empty;
+	
+	[XmlArray("stages")]
+	[XmlArrayItem("stage")]
+	public Record[] records = new Record[0];
 	
 	public int Count
 	{
@@ -346,7 +366,10 @@ public class Records
 public class RecordInfo
 {
 	public AppConfig config = new AppConfig();
-	[XmlArray("cities")] [XmlArrayItem("city")] public Records[] cities = new Records[0];
+	
+	[XmlArray("cities")]
+	[XmlArrayItem("city")]
+	public Records[] cities = new Records[0];
 	
 	public Records GetCityInfo(int index)
 	{

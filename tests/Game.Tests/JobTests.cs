@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -43,6 +44,17 @@ namespace Game.Tests
 
 		static int Count(string output, string text) => Regex.Matches(output, Regex.Escape(text)).Count;
 
+		// Plays a city's five stages from its first, each by the moves of its hints (1-based cells in the city's XML).
+		static string PlayCity(string city)
+		{
+			string xml = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources", city + ".xml"));
+			return string.Join("tap btnStageNext\nwait 2\n", Regex.Matches(xml, "<class.*?</class>", RegexOptions.Singleline).Select(level =>
+				string.Concat(Regex.Matches(level.Value, "start=\"(\\d+),(\\d+)\" destination=\"(\\d+),(\\d+)\"").Select(m =>
+					"drag " + Cell(m, 1) + " " + Cell(m, 3) + "\nwait 3\n"))));
+		}
+
+		static string Cell(Match m, int g) => Math.Round(299 + 60.3 * (int.Parse(m.Groups[g].Value) - 1)) + " " + Math.Round(102 + 60.3 * (int.Parse(m.Groups[g + 1].Value) - 1));
+
 		[Fact]
 		public void Start_ShowsIntroThenCityListAfterTwoSeconds()
 		{
@@ -70,7 +82,7 @@ namespace Game.Tests
 		[Fact]
 		public void StageSelect_LocksPagingBackGaugeCheck()
 		{
-			string drain = string.Concat(Enumerable.Repeat("tap btnRestart\n", 19));	// each load of an uncleared stage uses its par
+			string drain = string.Concat(Enumerable.Repeat("tap btnPuzzlePrev\nwait 2\ntap 1\nwait 2\n", 19));	// each entry to an uncleared stage uses its par
 			var output = PlayerSession.Run("wait 3\ntap Alps\nwait 2\nscreen\ndrag 600 300 200 300\nwait 2\nscreen\ndrag 200 300 600 300\nwait 2\n" +
 				"tap btnPrev\nwait 2\nscreen\ntap Alps\nwait 3\nkey Escape\nwait 3\nscreen\nkey Escape\nwait 1\nanswer No\n" +
 				"tap Alps\nwait 2\ntap 1\nwait 2\nscreen\n" + drain + "wait 1\nscreen\ntap btnPuzzlePrev\nwait 2\ntap 1\nwait 1\nanswer OK\nwait 1\nscreen\ntap btnPrev\nwait 2\nscreen\nquit\n");
@@ -177,12 +189,12 @@ namespace Game.Tests
 		[Fact]
 		public void CoinsAndGauge_FirstRunSeedStageCostAndRefill()
 		{
-			var s = Screens(PlayerSession.Run("wait 3\nscreen\ntap Alps\nwait 2\ntap 1\nwait 2\nscreen\n" + Clear1 + "tap btnStageNext\nwait 2\n" + Clear2 +
+			var s = Screens(PlayerSession.Run("wait 3\nscreen\ntap Alps\nwait 2\ntap 1\nwait 2\ntap btnRestart\ntap btnRestart\ntap btnRestart\nwait 1\nscreen\n" + Clear1 + "tap btnStageNext\nwait 2\n" + Clear2 +
 				"tap btnStageNext\nwait 2\nscreen\ntap btnStagePrev\nwait 2\nscreen\nwait 300\nscreen\nquit\n"));
 			Assert.Contains(T("textGauge", "x20"), s[0]);	// inventory_tables: Refrigerants 20, money 0
 			Assert.Contains(T("textCoin", "x 0"), s[0]);
 			Assert.DoesNotContain("textGaugeMin", s[0]);
-			Assert.Contains(T("textGauge", "x19"), s[1]);	// Alps 1, par 1
+			Assert.Contains(T("textGauge", "x19"), s[1]);	// entering Alps 1 (par 1); restarts are free
 			Assert.Contains(T("textGaugeHour", "4"), s[1]);	// 5 minutes to the next refill
 			Assert.Contains(T("textGauge", "x16"), s[2]);	// Alps 2 (par 1), Alps 3 (par 2)
 			Assert.Contains(T("textGauge", "x16"), s[3]);	// a cleared stage costs nothing
@@ -262,13 +274,16 @@ namespace Game.Tests
 		public void LevelEditor_WritesStageFile()
 		{
 			string save = PlayerSession.NewSave();
-			var output = PlayerSession.Run(ToAlps1 + "key E\nwait 1\nscreen\ndrag 420 584 299 283\nwait 1\nkey S\nwait 1\nquit\n", save);
+			var output = PlayerSession.Run(ToAlps1 + "key E\nwait 1\nscreen\ndrag 420 584 299 283\nwait 1\nkey S\nwait 1\n" +
+				"drag 359 584 540 102\nwait 1\nkey S\nwait 1\nquit\n", save);
 			Assert.Contains(S("block(Clone)", "block_6") + " (661,585)", Screens(output)[0]);	// the palette row
 			Assert.Contains("Stage saved: Alps 1", output);
+			// A 1 painted beside the two 1s makes a line of three: refused, no second file.
+			Assert.Contains("Stage not saved: Alps 1 has three equal blocks in a line", output);
 			var file = Assert.Single(Directory.GetFiles(save, "Alps_1_*.xml"));
 			string xml = File.ReadAllText(file);
-			Assert.Contains("y=\"4\" x=\"2,0,0,0,0,0,0\"", xml);
-			Assert.Contains("y=\"1\" x=\"0,0,1,1,0,1,0\"", xml);
+			Assert.Contains("y=\"4\" x=\"0,0,0,0,0,0,0\"", xml);	// the 2 painted in mid-air rests on the floor
+			Assert.Contains("y=\"1\" x=\"2,0,1,1,0,1,0\"", xml);
 		}
 
 		[Fact]
@@ -298,6 +313,31 @@ namespace Game.Tests
 			// Alps 2: the 2s vanish, the 1 above falls into the row and the 1s vanish in turn.
 			Assert.Equal("", Board(s[2]));
 			Assert.Contains(S("starClear3", "star_clear"), s[2]);
+		}
+
+		[Fact]
+		public void CitySwitch_AfterEveryStageOfACityTheNextAndTheFirstOpen()
+		{
+			var output = PlayerSession.Run(ToAlps1 + PlayCity("Alps") + "tap btnPuzzlePrev\nwait 2\ntap btnPrev\nwait 2\ntap Andes\nwait 2\nscreen\n" +
+				"wait 300\ntap 1\nwait 2\n" + PlayCity("Andes") + "screen\ntap btnPuzzlePrev\nwait 2\ntap btnPrev\nwait 2\ntap Alps\nwait 2\nscreen\nquit\n");
+			var s = Screens(output);
+			Assert.DoesNotContain("Exception", output);
+			Assert.Contains(S("01.StageItem", "level_btn_andes_opened"), s[0]);
+			Assert.Contains(T("textStage", "5"), s[1]);
+			Assert.Contains(S("starClear3", "star_clear"), s[1]);
+			Assert.Contains(S("01.StageItem", "level_btn_alps_opened"), s[2]);
+		}
+
+		[Fact]
+		public void FreeHints_GivenWhenDue_NextDueADayLater()
+		{
+			string save = PlayerSession.NewSave();
+			File.WriteAllText(Path.Combine(save, "playerprefs.txt"), "freeHintsTime\ts\t01/01/2020 00:00:00\n");
+			string script = ToAlps1 + "tap btnHint\nwait 1\nscreen\nquit\n";
+			var output = PlayerSession.Run(script, save);
+			Assert.Contains(T("textHint", "x 8"), Screens(output)[0]);	// 3 on the first run, and 5 free
+			Assert.Contains("NOTIFICATION schedule 1", output);
+			Assert.Contains(T("textHint", "x 8"), Screens(PlayerSession.Run(script, save))[0]);
 		}
 	}
 }

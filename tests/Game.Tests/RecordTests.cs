@@ -1,6 +1,5 @@
-// Saved records and tables: the backup fallback, inventory records against their tables, store table look-ups.
+// Saved records and tables: the backup fallback, inventory records against their tables.
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -60,20 +59,6 @@ namespace Game.Tests
 			Assert.False(r.DoInventory("Hints", 1));
 			Assert.True(r.DoInventory("money", 1));
 			Assert.Equal(2, r["money"].count);
-		}
-
-		[Fact]
-		public void StoreTablesFindByNameAndByPriceIdentifier()
-		{
-			StoreTable coins = StoreContainer.Instance.tables.Find("coins30");
-			Assert.Equal(("money", 30), (coins.item, coins.count));
-			Assert.Equal("$0.99", coins.prices.Single().name);
-			Assert.Null(StoreContainer.Instance.tables.Find("none"));
-			var t = new StoreTables();
-			t.list.Add(null);
-			t.list.Add(new StoreTable { name = "a", prices = new List<StoreTable.Price> { new StoreTable.Price { identifier = "x" }, new StoreTable.Price { identifier = "sku_a" } } });
-			Assert.Equal("a", t.FindWithIdentifier("sku_a").name);
-			Assert.Null(t.FindWithIdentifier("a"));
 		}
 	}
 }

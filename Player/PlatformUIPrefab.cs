@@ -45,6 +45,7 @@ static class PlatformUIPrefab
 
 		// The store: inventory on the left, shop items by price type on the right, the tooltip popup.
 		var store = B.Go("storeRoot", root);
+		store.Add<UIPanel>();
 		var storeIcon = B.USprite("storeGameIcon", store, -400, 215, 80, 80, "appIcon");
 		var storeName = B.Label("storeGameName", store, -330, 215, "", 30);
 		var moneyIcon = B.USprite("moneyIcon", store, 200, 215, 40, 40, "currencyIcon");

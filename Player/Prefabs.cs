@@ -29,6 +29,7 @@ static class Prefabs
 		info.showMediaRating = true;
 		info.scoreoidGAME_ID = Environment.GetEnvironmentVariable("SCOREOID_GAME_ID") ?? "";
 		info.scoreoidURL = Environment.GetEnvironmentVariable("SCOREOID_URL") ?? "";
+		info.useTstore = Environment.GetEnvironmentVariable("USE_TSTORE") == "1";
 		info.leaderboards = new[] { Board("1", "Total Stars"), Board("2", "Cleared Stages") };
 		info.achievements = new[] {
 			Achievement("1", "First Clear", "Clear a stage.", "You cleared a stage."),
@@ -41,11 +42,11 @@ static class Prefabs
 			Item("AdFree", "No Ads", "Removes the ad banner.", false, 0, false),
 		};
 		info.shopItems = new[] {
-			Shop("hints5", "5 Hints", PriceType.Coin, "10", "hints5", "Hints", 5, true),
-			Shop("refrigerants10", "10 Refrigerants", PriceType.Coin, "5", "refrigerants10", "Refrigerants", 10, true),
-			Shop("coins30", "30 Coins", PriceType.Cash, "$0.99", "coins_30", "money", 30, true),
-			Shop("adfree", "No Ads", PriceType.Cash, "$1.99", "ad_free", "AdFree", 1, false),
-			Shop("review", "Review the game: 5 coins", PriceType.Action, "Free", "review_reward", "money", 5, false),
+			Shop("hints5", "5 Hints", "Five hints, each shows a stage's solution.", PriceType.Coin, "10", "hints5", "Hints", 5, true),
+			Shop("refrigerants10", "10 Refrigerants", "Ten more to open new stages with.", PriceType.Coin, "5", "refrigerants10", "Refrigerants", 10, true),
+			Shop("coins30", "30 Coins", "Thirty coins to spend in the store.", PriceType.Cash, "$0.99", "coins_30", "money", 30, true),
+			Shop("adfree", "No Ads", "Removes the ad banner for good.", PriceType.Cash, "$1.99", "ad_free", "AdFree", 1, false),
+			Shop("review", "Review the game: 5 coins", "Rate the game once and get 5 coins.", PriceType.Action, "Free", "review_reward", "money", 5, false),
 		};
 		info.shopItems[4].actionTarget = "UIController";
 		info.shopItems[4].actionMethod = "reviewCallBack";
@@ -65,8 +66,8 @@ static class Prefabs
 	static InventoryItem Item(string id, string name, string text, bool consumable, int count, bool hidden) =>
 		new InventoryItem { id = id, name = B.L(name), description = B.L(text), consumable = consumable, count = count, hidden = hidden };
 
-	static ShopItem Shop(string id, string name, PriceType type, string price, string sku, string gain, int count, bool consumable) =>
-		new ShopItem { id = id, name = B.L(name), description = B.L(name), priceType = type, price = new Price { name = price, priceID = sku },
+	static ShopItem Shop(string id, string name, string text, PriceType type, string price, string sku, string gain, int count, bool consumable) =>
+		new ShopItem { id = id, name = B.L(name), description = B.L(text), priceType = type, price = new Price { name = price, priceID = sku },
 			gainID = gain, gainCount = count, consumable = consumable };
 
 	// GridContainer's list: "grid" lays the rows out (vertical unless the list says otherwise), "inner"/"outer" frame them.

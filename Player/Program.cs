@@ -142,7 +142,7 @@ static class Program
 		return stage != null && stage.userData != null && int.TryParse(name, out n) && stage.userData.number == n;
 	}
 
-	// Every visible sprite and text: active, scaled, not transparent, drawn by an enabled camera, on screen.
+	// Every visible sprite, GUITexture and text: active, scaled, not transparent, drawn by an enabled camera, on screen.
 	static void Screen()
 	{
 		var lines = new List<(float y, float x, string text)>();
@@ -155,6 +155,7 @@ static class Program
 			else if (c is UISprite us) { kind = "sprite"; value = us.spriteName; color = us.color; }
 			else if (c is UILabel ul) { kind = "text"; value = ul.text; color = ul.color; }
 			else if (c is UISysFontLabel uf) { kind = "text"; value = uf.text; color = uf.color; }
+			else if (c is GUITexture gt && gt.enabled && gt.texture != null) { kind = "texture"; value = gt.texture.name; color = gt.color; }
 			else continue;
 			var g = c.gameObject;
 			var scale = g.transform.lossyScale;
@@ -162,7 +163,8 @@ static class Program
 			if (g.renderer != null && !g.renderer.enabled) continue;
 			var cam = CameraFor(g.layer);
 			if (cam == null) continue;
-			var s = cam.WorldToScreenPoint(g.transform.position);
+			// A GUITexture's position is in viewport units (0 to 1 across the screen).
+			var s = c is GUITexture ? Vector3.Scale(g.transform.position, new Vector3(960, 640, 1)) : cam.WorldToScreenPoint(g.transform.position);
 			if (!OnScreen(s)) continue;
 			lines.Add((Mathf.Round(s.y), Mathf.Round(s.x), string.Format("  {0} {1} \"{2}\" ({3},{4})", g.name, kind, value, Mathf.Round(s.x), Mathf.Round(s.y))));
 		}

@@ -26,10 +26,10 @@ namespace PriveLio
 		public string actionTarget;
 		public string actionMethod;
 
-		// A non-consumable item is sold once: not while the wallet holds what it grants.
+		// A non-consumable item is sold once: not after it was had, nor while the wallet holds what it grants.
 		public bool IsSellable
 		{
-			get { return consumable || gainID == "money" || Wallet.GetItemCount(gainID) == 0; }
+			get { return consumable || !Wallet.IsHad(id) && (gainID == "money" || Wallet.GetItemCount(gainID) == 0); }
 		}
 
 		public bool IsCoinPrice() { return priceType == PriceType.Coin; }

@@ -5,18 +5,26 @@ using UnityEngine;
 namespace PriveLio
 {
 	/// <summary>
-	/// Game money and inventory counts, kept in PlayerPrefs under "wallet" as "balance;id=count;...".
+	/// Game money and inventory counts, kept in PlayerPrefs under "wallet" as "balance;id=count;...",
+	/// and the non-consumable shop items had, under "walletHad" as "id;id;...".
 	/// </summary>
 	public class Wallet
 	{
-		public static List<InventoryItem> inventory = new List<InventoryItem>();
+		static List<InventoryItem> _items = new List<InventoryItem>();
 		public static Action<InventoryItem> itemGainCallback;
 		static int _balance;
+		static List<string> _had = new List<string>();
 
 		// Whoever touches the wallet first brings up the platform, whose static constructor calls Load.
 		static Wallet()
 		{
 			Platform.Init();
+		}
+
+		// What the wallet holds: a non-consumable only while its count is above zero.
+		public static List<InventoryItem> inventory
+		{
+			get { return _items.FindAll(i => i.consumable || i.count > 0); }
 		}
 
 		public static int balance { get { return _balance; } }
@@ -29,6 +37,8 @@ namespace PriveLio
 
 		public static void Gain(ShopItem item)
 		{
+			if (!item.consumable && !_had.Contains(item.id))
+				_had.Add(item.id);
 			if (item.gainID == "money")
 			{
 				GainGameMoney(item.gainCount);
@@ -60,9 +70,15 @@ namespace PriveLio
 			return Get(id).count;
 		}
 
+		public static bool IsHad(string shopItemId)
+		{
+			return _had.Contains(shopItemId);
+		}
+
 		public static void Load()
 		{
-			inventory = new List<InventoryItem>(Platform.Info.inventoryItems);
+			_items = new List<InventoryItem>(Platform.Info.inventoryItems);
+			_had = new List<string>(PlayerPrefs.GetString("walletHad").Split(new char[] { ';' }, StringSplitOptions.RemoveEmptyEntries));
 			_balance = 0;
 			if (!PlayerPrefs.HasKey("wallet"))
 				return;
@@ -78,20 +94,21 @@ namespace PriveLio
 		public static void Save()
 		{
 			string s = _balance.ToString();
-			foreach (InventoryItem item in inventory)
+			foreach (InventoryItem item in _items)
 				s += ";" + item.id + "=" + item.count;
 			PlayerPrefs.SetString("wallet", s);
+			PlayerPrefs.SetString("walletHad", string.Join(";", _had.ToArray()));
 		}
 
 		static InventoryItem Get(string id)
 		{
-			InventoryItem item = inventory.Find(i => i.id == id);
+			InventoryItem item = _items.Find(i => i.id == id);
 			if (item == null)
 			{
 				item = new InventoryItem();
 				item.id = id;
 				item.consumable = true;
-				inventory.Add(item);
+				_items.Add(item);
 			}
 			return item;
 		}

@@ -193,14 +193,21 @@ namespace Game.Tests
 		public void Store_CoinPurchaseCashUnpaidReviewRewardRestoreAndCloseSavesWallet()
 		{
 			string save = PlayerSession.NewSave();
-			var output = PlayerSession.Run("wait 3\ntap btnStore\nwait 1\ntap hints5/buy\nwait 1\nanswer OK\n" +
-				"tap tabReward\nwait 1\ntap review/buy\nwait 1\nanswer Rate it now\nwait 1\nscreen\n" +
+			var output = PlayerSession.Run("wait 3\ntap btnStore\nwait 1\ntap refrigerants10/tooltip\nwait 1\nscreen\ntap 200 150\nwait 1\n" +
+				"tap hints5/buy\nwait 1\nanswer OK\ntap tabReward\nwait 1\ntap review/buy\nwait 1\nanswer Rate it now\nwait 1\n" +
+				"tap review/buy\nanswer Rate it now\nwait 1\nscreen\n" +
 				"tap tabItem\nwait 1\ntap refrigerants10/buy\nwait 1\nscreen\ntap tabMoney\nwait 1\ntap coins30/buy\nwait 2\nscreen\n" +
 				"tap btnRestore\nwait 1\nanswer OK\nwait 2\ntap btnClose\nwait 2\nscreen\nquit\n", save);
 			var s = Screens(output);
+			Assert.Contains(T("name", "10 Refrigerants"), s[0]);
+			Assert.Contains(T("desc", "Ten more to open new stages with."), s[0]);
+			s.RemoveAt(0);
+			Assert.DoesNotContain("popup_bg", s[0]);	// a tap outside closed it
+			Assert.DoesNotContain(S("icon", "AdFree"), s[0]);	// No Ads not held
 			Assert.Contains("DIALOG Store | You don't have enough coins.", output);
-			Assert.Contains("DIALOG Rate this game |", output);
+			Assert.Equal(1, Count(output, "DIALOG Rate this game |"));
 			Assert.Contains(T("money", "5"), s[0]);
+			Assert.Contains(T("Owned(UISysFontLabel)", "Owned"), s[0]);
 			Assert.Contains(T("money", "0"), s[1]);
 			Assert.Contains(T("30(UILabel)", "30"), s[1]);
 			Assert.Contains("IABAndroid.purchaseProduct(coins_30)", output);
@@ -209,9 +216,10 @@ namespace Game.Tests
 			Assert.Contains("IABAndroid.restoreTransactions()", output);
 			Assert.Contains(T("textGauge", "x30"), s[3]);
 
-			s = Screens(PlayerSession.Run("wait 3\nscreen\nquit\n", save));
+			s = Screens(PlayerSession.Run("wait 3\nscreen\ntap btnStore\nwait 1\ntap tabReward\nwait 1\nscreen\nquit\n", save));
 			Assert.Contains(T("textGauge", "x30"), s[0]);
 			Assert.Contains(T("textCoin", "x 0"), s[0]);
+			Assert.Contains(T("Owned(UISysFontLabel)", "Owned"), s[1]);
 		}
 
 		[Fact]
@@ -274,11 +282,21 @@ namespace Game.Tests
 		[Fact]
 		public void MediaRatingAdBannerAndTapjoy_ReachTheirStandIns()
 		{
-			var output = PlayerSession.Run("wait 4\ntap btnStore\nwait 1\ntap btnClose\nwait 1\nquit\n");
+			var output = PlayerSession.Run("screen\nwait 4\ntap btnStore\nwait 1\ntap btnClose\nwait 1\nquit\n");
 			Assert.Contains("ShowMediaRating", output);
+			Assert.Contains("__temp_GUITexture texture \"all_usage_90\"", Screens(output)[0]);
+			Assert.DoesNotContain("media_rating", Screens(output)[0]);
 			Assert.DoesNotContain("Rating Texture", output);
 			Assert.Contains("JAVA com.tapjoy.TapjoyConnect.requestTapjoyConnect(", output);
 			Assert.Equal(new[] { "show", "hide", "show" }, Regex.Matches(output, "AD BANNER (\\w+)").Select(m => m.Groups[1].Value));
+
+			output = PlayerSession.Run("screen\nwait 3\ntap btnStore\nwait 1\ntap tabMoney\nwait 1\ntap coins30/buy\nwait 1\n" +
+				"tap btnRestore\nanswer OK\nwait 1\nscreen\nquit\n", null, null, new Dictionary<string, string> { { "USE_TSTORE", "1" } });
+			Assert.Contains(S("mediaRating", "media_rating"), Screens(output)[0]);
+			Assert.Contains("TstoreBillingManager onDlgPurchaseCancel", output);
+			Assert.Contains("TstoreBilling.sendItemWholeAuth()", output);
+			Assert.DoesNotContain("IABAndroid", output);
+			Assert.Contains(T("money", "0"), Screens(output)[1]);
 		}
 
 		[Fact]

@@ -40,16 +40,24 @@ namespace Game.Tests
 		public void WalletMoneyAndCountsSurviveSaveAndLoad()
 		{
 			int start = Wallet.balance;
-			Wallet.Gain(new ShopItem { gainID = "money", gainCount = 30 });
+			var reward = new ShopItem { id = "T2" + Guid.NewGuid().ToString("N"), gainID = "money", gainCount = 30 };
+			Assert.True(reward.IsSellable);
+			Wallet.Gain(reward);
 			Assert.Equal(start + 30, Wallet.balance);
 			Wallet.Use("Hints", 1000);
 			Wallet.Gain("Hints", 4);
+			Wallet.Use("AdFree", 1000);
+			Assert.DoesNotContain(Wallet.inventory, i => i.id == "AdFree");	// a non-consumable shows only while held
+			Wallet.Gain("AdFree", 1);
 			Wallet.Save();
 			Wallet.GainGameMoney(-5);
 			Wallet.Gain("Hints", 1);
 			Wallet.Load();
 			Assert.Equal(start + 30, Wallet.balance);
 			Assert.Equal(4, Wallet.GetItemCount("Hints"));
+			Assert.False(reward.IsSellable);	// a non-consumable is had once
+			Assert.Contains(Wallet.inventory, i => i.id == "AdFree");
+			Wallet.Use("AdFree", 1);
 		}
 
 		[Fact]

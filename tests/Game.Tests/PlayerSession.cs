@@ -28,6 +28,7 @@ namespace Game.Tests
 			info.Environment["PERSISTENT_DATA_PATH"] = info.WorkingDirectory;
 			info.Environment.Remove("SCOREOID_URL");
 			info.Environment.Remove("SCOREOID_GAME_ID");
+			info.Environment.Remove("USE_TSTORE");
 			if (env != null) foreach (var pair in env) info.Environment[pair.Key] = pair.Value;
 			using (var process = Process.Start(info))
 			{

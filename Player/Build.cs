@@ -98,7 +98,7 @@ static class B
 
 	public static UISysFontLabel Label(string name, GameObject parent, float x, float y, string text, int size = 25, float z = -1)
 	{
-		var l = W<UISysFontLabel>(name, parent, x, y, size, size, z);	// text set later keeps this size
+		var l = W<UISysFontLabel>(name, parent, x, y, size, size, z);
 		l.FontSize = size;
 		l.text = text;
 		return l;

@@ -39,7 +39,7 @@ static class PlatformUIPrefab
 		}
 		var back = B.UButton<UISprite>("btnBack", ach, -400, 95, 80, 40, "btn_back", root, "OnLeaderboardBack");
 		var scrollPanel = B.Go("scrollPanel", ach, 0, 40);
-		scrollPanel.Add<UIPanel>();
+		scrollPanel.Add<UIPanel>().clipRange = new Vector4(0, -162.5f, 550, 395);	// the lists' width, from under the top menu to the screen's bottom
 		scrollPanel.Add<UIDraggablePanel>();
 		var scrollRoot = B.Go("scrollRoot", scrollPanel);
 

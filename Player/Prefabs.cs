@@ -29,7 +29,7 @@ static class Prefabs
 		info.showMediaRating = true;
 		info.scoreoidGAME_ID = Environment.GetEnvironmentVariable("SCOREOID_GAME_ID") ?? "";
 		info.scoreoidURL = Environment.GetEnvironmentVariable("SCOREOID_URL") ?? "";
-		info.leaderboards = new[] { Board("1", "Total Stars"), Board("2", "Cleared Stages") };
+		info.leaderboards = new[] { Board("0", "Total Stars"), Board("1", "Cleared Stages") };
 		info.achievements = new[] {
 			Achievement("1", "First Clear", "Clear a stage.", "You cleared a stage."),
 			Achievement("2", "Star Collector", "Get three stars on ten stages.", "Ten stages with three stars."),

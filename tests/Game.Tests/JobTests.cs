@@ -232,7 +232,7 @@ namespace Game.Tests
 			using (var server = new JobServer())
 			{
 				var env = new Dictionary<string, string> { { "SCOREOID_URL", server.Url }, { "SCOREOID_GAME_ID", "test" } };
-				output = PlayerSession.Run("wait 2\nkey L\nwait 2\nscreen\ntap btnEditName\nwait 1\nanswer Bob\nwait 2\nscreen\ntap 0\nwait 2\nscreen\nquit\n",
+				output = PlayerSession.Run("wait 2\nkey L\nwait 2\nscreen\ntap btnEditName\nwait 1\nanswer Bartholomew Bob\nwait 2\nscreen\ntap 0\nwait 2\nscreen\nquit\n",
 					save, "PlatformExample", env);
 			}
 			s = Screens(output);
@@ -243,19 +243,43 @@ namespace Game.Tests
 			Assert.Equal(2, Count(output, "The score has been saved"));
 			Assert.Contains(T("count", "1 players in total"), s[0]);
 			Assert.Contains("PROMPT Player Name |", output);
-			Assert.Contains(T("playerName", "Bob"), s[1]);
+			// The edit button (40 wide) starts past the end of the name (30-pixel font, a half-square a letter).
+			var name = Regex.Match(s[1], "playerName text \"Bartholomew Bob\" \\((\\d+),");
+			var edit = Regex.Match(s[1], "btnEditName sprite \"btn_edit\" \\((\\d+),");
+			Assert.True(name.Success && int.Parse(edit.Groups[1].Value) - 20 > int.Parse(name.Groups[1].Value) + 15 * 15 / 2, s[1]);
 			Assert.Contains("text \"1,200 points\"", s[2]);
 		}
 
 		[Fact]
 		public void TestScoreoidAPI_FillsTheReplacement()
 		{
-			string output;
+			string output, view;
+			string up = string.Concat(Enumerable.Repeat("drag 480 100 480 600\n", 4));
 			using (var server = new JobServer())
-				output = PlayerSession.Run("wait 3\nquit\n", null, "TestScoreoidAPI",
-					new Dictionary<string, string> { { "SCOREOID_URL", server.Url }, { "SCOREOID_GAME_ID", "test" } });
+			{
+				var env = new Dictionary<string, string> { { "SCOREOID_URL", server.Url }, { "SCOREOID_GAME_ID", "test" } };
+				output = PlayerSession.Run("wait 3\nquit\n", null, "TestScoreoidAPI", env);
+				view = PlayerSession.Run("wait 2\nkey L\nwait 2\nscreen\ntap 0\nwait 2\nscreen\ntap btnBack\nwait 2\ntap 1\nwait 2\nscreen\n" + up +
+					"wait 1\nscreen\ntap __stringEntry__\nwait 2\ndrag 480 100 480 500\nscreen\nquit\n", null, "PlatformExample", env);
+			}
 			Assert.Equal(100, Count(output, "Response : {\"success\":[\"The player has been created\"]}"));
 			Assert.Equal(200, Count(output, "Response : {\"success\":[\"The score has been saved\"]}"));
+			// Each board counts the players that scored on it (board 0 also the example's player) and is led by its best.
+			var scores = Regex.Matches(output, "call createScore with Params\n((?:  > .*\n)+)")
+				.Select(m => Regex.Matches(m.Groups[1].Value, "> (\\w+)  :  (.*)").ToDictionary(p => p.Groups[1].Value, p => p.Groups[2].Value)).ToList();
+			var s = Screens(view);
+			for (int board = 0; board < 2; board++)
+			{
+				var got = scores.Where(p => p["difficulty"] == board.ToString()).ToList();
+				int players = got.Select(p => p["username"]).Distinct().Count() + (board == 0 ? 1 : 0);
+				Assert.Contains(T("count", players + " players in total"), s[0]);
+				string best = got.Max(p => long.Parse(p["score"])).ToString("N0", System.Globalization.CultureInfo.InvariantCulture);
+				Assert.Matches(Regex.Escape(T("1(UILabel)", "1")) + ".*\n.*\n.*" + Regex.Escape("text \"" + best + " points\""), s[1 + board]);
+			}
+			// Dragged up, the page of 25 shows its end and "More..."; that row loads the next page.
+			for (int rank = 20; rank <= 25; rank++) Assert.Contains(T(rank + "(UILabel)", rank.ToString()), s[3]);
+			Assert.Contains(T("__stringEntry__", "More..."), s[3]);
+			for (int rank = 26; rank <= 30; rank++) Assert.Contains(T(rank + "(UILabel)", rank.ToString()), s[4]);
 		}
 
 		[Fact]

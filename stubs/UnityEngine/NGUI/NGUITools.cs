@@ -45,10 +45,18 @@ public static class NGUITools
 	{
 		var box = go.GetComponent<BoxCollider>();
 		if (box == null) box = go.AddComponent<BoxCollider>();
-		var root = go.transform;
+		var b = WidgetBounds(go.transform);
+		box.center = b.center;
+		box.size = new Vector3(b.size.x, b.size.y, 0f);
+		return box;
+	}
+
+	// The box around the active widgets under root, in root's local frame.
+	internal static Bounds WidgetBounds(Transform root)
+	{
 		Vector3 min = Vector3.zero, max = Vector3.zero;
 		bool any = false;
-		foreach (var w in go.GetComponentsInChildren<UIWidget>())
+		foreach (var w in root.GetComponentsInChildren<UIWidget>())
 		{
 			int p = (int)w.pivot;
 			float x = -0.5f * (p % 3), y = 0.5f * (p / 3);
@@ -58,9 +66,9 @@ public static class NGUITools
 			min = Vector3.Min(min, Vector3.Min(a, b));
 			max = Vector3.Max(max, Vector3.Max(a, b));
 		}
-		box.center = (min + max) / 2f;
-		box.size = new Vector3(max.x - min.x, max.y - min.y, 0f);
-		return box;
+		var bounds = new Bounds();
+		bounds.SetMinMax(min, max);
+		return bounds;
 	}
 
 	public static T FindInParents<T>(GameObject go) where T : Component

@@ -1,9 +1,12 @@
-// Stand-in for NGUI's behaviours: panels, grid, buttons, UICamera click dispatch and the colour tween.
+// Stand-in for NGUI's behaviours: panels, drag scrolling, grid, buttons, UICamera press/drag/click dispatch and the colour tween.
 using System.Collections.Generic;
 using UnityEngine;
 
 public class UIPanel : MonoBehaviour
 {
+	// The panel's area in its own frame: centre x, y and size z, w; none when the size is zero.
+	public Vector4 clipRange;
+
 	public void Refresh() { }
 }
 
@@ -30,7 +33,8 @@ public class UIGrid : MonoBehaviour
 	}
 }
 
-// No clipping or drag scrolling here: the contents always fit, so nothing moves.
+// Drags the panel's content (the widgets below it) across the panel's area, along the axis where the content is
+// larger than the area and within the content's bounds; the area stays where it is on screen.
 public class UIDraggablePanel : MonoBehaviour
 {
 	public delegate void OnDragFinished();
@@ -38,14 +42,63 @@ public class UIDraggablePanel : MonoBehaviour
 	public OnDragFinished onDragFinished;
 	public Vector2 relativePositionOnReset = Vector2.zero;
 
-	public bool shouldMoveHorizontally { get { return false; } }
-	public bool shouldMoveVertically { get { return false; } }
+	Vector4 area { get { return GetComponent<UIPanel>().clipRange; } }
 
-	public void ResetPosition() { }
-	public void SpringToRelative(float x, float y) { }
+	public bool shouldMoveHorizontally { get { return area.z > 0f && NGUITools.WidgetBounds(transform).size.x > area.z; } }
+	public bool shouldMoveVertically { get { return area.w > 0f && NGUITools.WidgetBounds(transform).size.y > area.w; } }
+
+	public void ResetPosition() { SpringToRelative(relativePositionOnReset.x, relativePositionOnReset.y); }
+
+	// Places the content at once: 0 puts its left (top) edge at the area's, 1 its right (bottom) edge.
+	public void SpringToRelative(float x, float y)
+	{
+		var b = NGUITools.WidgetBounds(transform);
+		var a = area;
+		if (a.z <= 0f || a.w <= 0f || b.size.x == 0f || b.size.y == 0f) return;
+		float left = b.min.x + a.z / 2f, top = b.max.y - a.w / 2f;
+		Move(a.x - (left + (b.max.x - a.z / 2f - left) * x), a.y - (top + (b.min.y + a.w / 2f - top) * y));
+	}
+
+	// A drag of delta pixels over the content.
+	public void Drag(Vector2 delta)
+	{
+		var cam = NGUITools.FindCameraForLayer(gameObject.layer);
+		var d = transform.InverseTransformPoint(cam.ScreenToWorldPoint(new Vector3(delta.x, delta.y))) - transform.InverseTransformPoint(cam.ScreenToWorldPoint(Vector3.zero));
+		var b = NGUITools.WidgetBounds(transform);
+		var a = area;
+		Move(shouldMoveHorizontally ? Mathf.Clamp(d.x, a.x + a.z / 2f - b.max.x, a.x - a.z / 2f - b.min.x) : 0f,
+			shouldMoveVertically ? Mathf.Clamp(d.y, a.y + a.w / 2f - b.max.y, a.y - a.w / 2f - b.min.y) : 0f);
+	}
+
+	public void Press(bool pressed)
+	{
+		if (!pressed && onDragFinished != null) onDragFinished();
+	}
+
+	// Moves the panel, and its area back by as much.
+	void Move(float x, float y)
+	{
+		var panel = GetComponent<UIPanel>();
+		transform.localPosition += new Vector3(x, y, 0f);
+		panel.clipRange = new Vector4(panel.clipRange.x - x, panel.clipRange.y - y, panel.clipRange.z, panel.clipRange.w);
+	}
 }
 
-public class UIDragPanelContents : MonoBehaviour { }
+// Hands the drags over it and their release to the UIDraggablePanel above it.
+public class UIDragPanelContents : MonoBehaviour
+{
+	void OnPress(bool pressed)
+	{
+		var panel = NGUITools.FindInParents<UIDraggablePanel>(gameObject);
+		if (panel != null) panel.Press(pressed);
+	}
+
+	void OnDrag(Vector2 delta)
+	{
+		var panel = NGUITools.FindInParents<UIDraggablePanel>(gameObject);
+		if (panel != null) panel.Drag(delta);
+	}
+}
 
 public class UIButtonColor : MonoBehaviour
 {
@@ -72,9 +125,10 @@ public class UICamera : MonoBehaviour
 	public static GameObject fallThrough;
 
 	static GameObject pressedObject;
+	static Vector3 lastPosition;
 	static float lastTime = -1f;
 
-	// One UICamera per frame handles the mouse for all of them.
+	// One UICamera per frame handles the mouse for all of them; a move while pressed goes to the pressed object as OnDrag.
 	void Update()
 	{
 		if (camera == null || !camera.enabled || lastTime == Time.time) return;
@@ -82,7 +136,14 @@ public class UICamera : MonoBehaviour
 		if (Input.GetMouseButtonDown(0))
 		{
 			pressedObject = Hit();
+			lastPosition = Input.mousePosition;
 			if (pressedObject != null) pressedObject.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+		}
+		else if (Input.GetMouseButton(0) && pressedObject != null && Input.mousePosition != lastPosition)
+		{
+			var delta = Input.mousePosition - lastPosition;
+			lastPosition = Input.mousePosition;
+			pressedObject.SendMessage("OnDrag", new Vector2(delta.x, delta.y), SendMessageOptions.DontRequireReceiver);
 		}
 		if (Input.GetMouseButtonUp(0) && pressedObject != null)
 		{

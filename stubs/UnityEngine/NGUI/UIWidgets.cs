@@ -54,9 +54,12 @@ public class UILabel : UIWidget
 	public override void MakePixelPerfect() { FitText(text, 32f); }
 }
 
+// Fits its size to its text whenever the text changes, as the plug-in's label does.
 public class UISysFontLabel : UIWidget
 {
-	public string text { get; set; }
+	string mText;
+
+	public string text { get { return mText; } set { mText = value; FitText(value, FontSize); } }
 	public int FontSize { get; set; } = 20;
 
 	public override void MakePixelPerfect() { FitText(text, FontSize); }

@@ -1,4 +1,4 @@
-// Stand-in for Unity's Vector2, Vector3 and Quaternion: plain value types with public fields (rotation is not modelled).
+// Stand-in for Unity's Vector2, Vector3, Vector4 and Quaternion: plain value types with public fields (rotation is not modelled).
 using System;
 namespace UnityEngine {
 public struct Vector2 {
@@ -45,6 +45,10 @@ public struct Vector3 {
 	public override bool Equals(object o) => o is Vector3 v && v.x == x && v.y == y && v.z == z;
 	public override int GetHashCode() => x.GetHashCode() ^ y.GetHashCode() << 2 ^ z.GetHashCode() >> 2;
 	public override string ToString() => $"({x:F1}, {y:F1}, {z:F1})";
+}
+public struct Vector4 {
+	public float x, y, z, w;
+	public Vector4(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
 }
 public struct Quaternion {
 	public float x, y, z, w;

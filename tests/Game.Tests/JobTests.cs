@@ -282,8 +282,10 @@ namespace Game.Tests
 				view = PlayerSession.Run("wait 2\nkey L\nwait 2\nscreen\ntap 0\nwait 2\nscreen\ntap btnBack\nwait 2\ntap 1\nwait 2\nscreen\n" + up +
 					"wait 1\nscreen\ntap __stringEntry__\nwait 2\ndrag 480 100 480 500\nscreen\nquit\n", null, "PlatformExample", env);
 			}
-			Assert.Equal(100, Count(output, "Response : {\"success\":[\"The player has been created\"]}"));
-			Assert.Equal(200, Count(output, "Response : {\"success\":[\"The score has been saved\"]}"));
+			// The example's random names may meet (about one run in 200); such a player is refused and scores nothing.
+			int created = Count(output, "Response : {\"success\":[\"The player has been created\"]}");
+			Assert.Equal(100, created + Count(output, "Response : {\"error\":\"Username already exists\"}"));
+			Assert.Equal(2 * created, Count(output, "Response : {\"success\":[\"The score has been saved\"]}"));
 			// Each board counts the players that scored on it (board 0 also the example's player) and is led by its best.
 			var scores = Regex.Matches(output, "call createScore with Params\n((?:  > .*\n)+)")
 				.Select(m => Regex.Matches(m.Groups[1].Value, "> (\\w+)  :  (.*)").ToDictionary(p => p.Groups[1].Value, p => p.Groups[2].Value)).ToList();

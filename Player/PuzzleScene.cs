@@ -41,7 +41,6 @@ static class PuzzleScene
 		var textRegion = B.Anim(B.Sprite("textRegion", ui, 0, 26, "title_region"));
 		textRegion.gameObject.Add<tk2dSpriteShadow>();
 		var textCity = B.Anim(B.Sprite("textCity", ui, 0, 26, "stage_title_alps_02"));
-		textCity.gameObject.Add<tk2dSpriteShadow>();
 		var textStage = B.Anim(B.Text("textStage", ui, 0, 26, "1"));
 		var textCount = B.Anim(B.Text("textCountLite", ui, -28, 26, "x0"));
 		var pageGo = B.Go("textPageStageLite", ui, 0, -26);

@@ -367,6 +367,8 @@ namespace Game.Tests
 			var s = Screens(output);
 			Assert.DoesNotContain("Exception", output);
 			Assert.Contains(S("01.StageItem", "level_btn_andes_opened"), s[0]);
+			Assert.Contains(S("textCity", "stage_title_andes_02"), s[0]);
+			Assert.DoesNotContain("stage_title_alps_02", s[0]);
 			Assert.Contains(T("textStage", "5"), s[1]);
 			Assert.Contains(S("starClear3", "star_clear"), s[1]);
 			Assert.Contains(S("01.StageItem", "level_btn_alps_opened"), s[2]);

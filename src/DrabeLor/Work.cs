@@ -138,7 +138,7 @@ namespace DrabeLor
                     }
                     else
                     {
-                        // When the last task finishes, the list is cleared and completion happens
+                        // When the last task finishes, it leaves the list and completion happens
                         // at once, without the trailing yield.
                         if (tasks_.Count > 1) // 목록에 남은 갯수에 따라 다르게 처리    
                         {
@@ -148,7 +148,7 @@ namespace DrabeLor
                         }
                         else
                         {
-                            tasks_.Clear();
+                            RemoveTaskAt(i);
                             OnComplete();
                             yield break;
                         }

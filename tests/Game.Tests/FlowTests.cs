@@ -76,17 +76,25 @@ namespace Game.Tests
 			Assert.Equal(new[] { "a1", "a2", "b1", "b2" }, log);
 		}
 
+		class Counted : Work
+		{
+			public int done;
+			public Counted(ExecutionType mode) : base(mode) { }
+			protected override void OnTaskDone(Task doneTsk) { ++done; }
+		}
+
 		[Fact]
 		public void ParallelWorkStepsAllItsTasksEachTime()
 		{
 			var log = new List<string>();
-			var w = new Work(ExecutionType.PARALLEL);
+			var w = new Counted(ExecutionType.PARALLEL);
 			w.Add(Steps(log, "a"));
 			w.Add(Steps(log, "b"));
 			Assert.True(w.MoveNext());
 			Assert.Equal(new[] { "a1", "b1" }, log);
 			Assert.False(w.MoveNext());
 			Assert.Equal(new[] { "a1", "b1", "a2", "b2" }, log);
+			Assert.Equal(2, w.done);	// the last task to finish is told done too
 		}
 
 		[Fact]

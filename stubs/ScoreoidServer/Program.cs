@@ -109,14 +109,14 @@ string Now() => DateTime.UtcNow.ToString("yyyy-MM-dd HH:mm:ss", inv);
 object Error(string message) => new Dictionary<string, object> { ["error"] = message };
 object Success(string message) => new Dictionary<string, object> { ["success"] = new[] { message } };
 
-// The game sends its fields unescaped (Base64 names keep their '+'), so '+' is not read as a space.
+// An application/x-www-form-urlencoded body, decoded as a web server does ('+' is a space, %XX a byte of UTF-8).
 Dictionary<string, string> Form(string body)
 {
 	var d = new Dictionary<string, string>();
 	foreach (var part in body.Split('&'))
 	{
 		int i = part.IndexOf('=');
-		if (i > 0) d[Uri.UnescapeDataString(part[..i])] = Uri.UnescapeDataString(part[(i + 1)..]);
+		if (i > 0) d[WebUtility.UrlDecode(part[..i])] = WebUtility.UrlDecode(part[(i + 1)..]);
 	}
 	return d;
 }

@@ -252,8 +252,10 @@ namespace Game.Tests
 			using (var server = new JobServer())
 			{
 				var env = new Dictionary<string, string> { { "SCOREOID_URL", server.Url }, { "SCOREOID_GAME_ID", "test" } };
-				output = PlayerSession.Run("wait 2\nkey L\nwait 2\nscreen\ntap btnEditName\nwait 1\nanswer Bartholomew Bob\nwait 2\nscreen\ntap 0\nwait 2\nscreen\nquit\n",
-					save, "PlatformExample", env);
+				output = PlayerSession.Run("wait 2\nkey L\nwait 2\nscreen\ntap btnEditName\nwait 1\nanswer Bartholomew Bob\nwait 2\nscreen\ntap 0\nwait 2\nscreen\n" +
+					"tap btnEditName\nwait 1\nanswer 정수빈\nwait 2\nquit\n", save, "PlatformExample", env);
+				// This name's Base64 ends in '+', which the form must carry escaped to reach the server whole.
+				Assert.Contains("PlatformExample: signed in True as 정수빈", PlayerSession.Run("wait 2\nquit\n", save, "PlatformExample", env));
 			}
 			s = Screens(output);
 			Assert.Contains("USE_SCOREOID", output);

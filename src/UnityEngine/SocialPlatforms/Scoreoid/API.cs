@@ -34,7 +34,7 @@ namespace UnityEngine.SocialPlatforms.Scoreoid
 			StringBuilder postdata = new StringBuilder(defaultPostData, 1024);
 			foreach(DictionaryEntry entry in parms)
 			{
-				postdata.AppendFormat("&{0}={1}", entry.Key, entry.Value);
+				postdata.AppendFormat("&{0}={1}", entry.Key, Uri.EscapeDataString(Convert.ToString(entry.Value)));
 			}
 
 			HTTP.Request request = new HTTP.Request("POST", apiPrefix + API, Encoding.UTF8.GetBytes(postdata.ToString()));

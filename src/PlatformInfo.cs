@@ -129,9 +129,9 @@ public class PlatformInfo : AutoActivatorSingleton<PlatformInfo>
 
         if (PlayerPrefs.HasKey("lastPlayed"))
         {
-            // Parsed with the same culture-dependent format that OnApplicationPause and
+            // Parsed with the same invariant-culture format that OnApplicationPause and
             // OnApplicationQuit write.
-            lastPlayed = System.DateTime.Parse(PlayerPrefs.GetString("lastPlayed"));
+            lastPlayed = System.DateTime.Parse(PlayerPrefs.GetString("lastPlayed"), System.Globalization.CultureInfo.InvariantCulture);
         }
         else
         {
@@ -146,13 +146,13 @@ public class PlatformInfo : AutoActivatorSingleton<PlatformInfo>
         // Also saved on pause, since a paused mobile app can be ended without OnApplicationQuit.
         if (pause)
         {
-            PlayerPrefs.SetString("lastPlayed", System.DateTime.UtcNow.ToString());
+            PlayerPrefs.SetString("lastPlayed", System.DateTime.UtcNow.ToString(System.Globalization.CultureInfo.InvariantCulture));
             PriveLio.Wallet.Save();
         }
     }
     void OnApplicationQuit()
     {
-        PlayerPrefs.SetString("lastPlayed", System.DateTime.UtcNow.ToString());
+        PlayerPrefs.SetString("lastPlayed", System.DateTime.UtcNow.ToString(System.Globalization.CultureInfo.InvariantCulture));
         PriveLio.Wallet.Save();
     }
 }

@@ -8,7 +8,7 @@ public class TestScoreoidAPI : MonoBehaviour {
 		Platform.InitSocialPlatform(false, delegate(bool auth) {
 			if (auth) {
 				Debug.Log ("Authenticate success");
-				for (int i = 0; i < 1000; ++i) {
+				for (int i = 0; i < count; ++i) {
 					Social.ReportScore(Random.Range(10, 100000), ((i%3)+1).ToString(), delegate(bool success) {
 						Debug.Log ("ReportScore : " + success);
 					});

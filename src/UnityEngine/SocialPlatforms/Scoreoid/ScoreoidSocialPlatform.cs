@@ -100,6 +100,7 @@ public class ScoreoidSocialPlatform : Singleton<ScoreoidSocialPlatform>,ISocialP
 	}
 	
 	private void buildAchievementFromDescription(){
+		_achievements.Clear();
 		foreach(AchievementDescription d in Platform.achievements){
 			Achievement a =new Achievement();
 			a.id = d.id;
@@ -137,6 +138,10 @@ public class ScoreoidSocialPlatform : Singleton<ScoreoidSocialPlatform>,ISocialP
 			return;
 		}
 		foreach(Achievement a in _achievements){
+			if(a.id == id && a.percentCompleted > progress){
+				Platform.SafeCallback(callback,true);
+				return;
+			}
 			if(a.id == id && a.percentCompleted <= progress)
 			{
 				if(progress >=1.0){
@@ -158,6 +163,11 @@ public class ScoreoidSocialPlatform : Singleton<ScoreoidSocialPlatform>,ISocialP
 			Singleton<PPrefsSocialPlatform>.Instance.ReportScore(score,board,null);
 		}
 		if(!VerifyUser()){
+			return;
+		}
+		if(GetBoardByID(board) == null){
+			Debug.LogWarning("Leaderboard("+board+") Not Found In PlatformInfo");
+			Platform.SafeCallback(callback,false);
 			return;
 		}
 		API.createScore(localUser.id,GetBoardIndexByID(board).ToString(),score, UnityEngine.SystemInfo.operatingSystem,callback);
@@ -222,9 +232,9 @@ public class ScoreoidSocialPlatform : Singleton<ScoreoidSocialPlatform>,ISocialP
 				return;
 			}
 			else{//OK
-				_localUser.setData(userData);
-				Debug.Log("check unique_id : Received("+_localUser["unique_id"]+")  System("+UnityEngine.SystemInfo.deviceUniqueIdentifier+")");
-				if(_localUser["unique_id"].Equals(UnityEngine.SystemInfo.deviceUniqueIdentifier)){
+				Debug.Log("check unique_id : Received("+userData["unique_id"]+")  System("+UnityEngine.SystemInfo.deviceUniqueIdentifier+")");
+				if(userData["unique_id"].Equals(UnityEngine.SystemInfo.deviceUniqueIdentifier)){
+					_localUser.setData(userData);
 					applyFromHashtable(_localUser["achievements"] as string);
 					Platform.SafeCallback(callback,true);	
 					PlayerPrefs.SetString("ScoreoidAuthentication",localUser.id);
@@ -338,6 +348,7 @@ public class ScoreoidSocialPlatform : Singleton<ScoreoidSocialPlatform>,ISocialP
 					foreach(Hashtable r in obj){
 						Hashtable u = r["Player"] as Hashtable;
 						UserProfile tmpUser = ParseUser(u);
+						_users.RemoveAll(x => x.id == tmpUser.id);
 						_users.Add(tmpUser);
 						Hashtable s = r["Score"] as Hashtable;
 						Score tmpScore = ParseScore(s,tmpUser.id);

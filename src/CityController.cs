@@ -64,7 +64,7 @@ public class CityController : SingletonMonoBehaviour<CityController>
 		// first prevents a pending deactivation from hiding objects that were just shown.
 		if (false == active)
 		{
-			StartCoroutine(CoSetActiveRecursively(active));
+			StartCoroutine("CoSetActiveRecursively", active);
 		}
 		else
 		{

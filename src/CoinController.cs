@@ -314,6 +314,12 @@ public class CoinController : SingletonMonoBehaviour<CoinController>
         PriveLio.Wallet.itemGainCallback -= shopItemGainEvent;
     }
 
+    void OnDestroy()
+    {
+        // Subscribed in Awake, so the static event no longer calls this controller once destroyed.
+        InventoryContainer.onChangeCount -= OnChangeItem;
+    }
+
     void shopItemGainEvent(PriveLio.InventoryItem item)
     {
         coinInit();

@@ -99,9 +99,9 @@ public class PopupView : MonoBehaviour
 
             if (null != boxCollider)
             {
-                // Destroying the collider lets the next Show(true) rebuild it for the current
-                // children.
-                Destroy(boxCollider);
+                // Destroying the collider at once lets the next Show(true), even in the same frame,
+                // rebuild it for the current children.
+                DestroyImmediate(boxCollider);
             }
         }
     }

@@ -34,9 +34,9 @@ public class ResourceCacher : MonoBehaviour
 	{
 		DestroyAllObject();
 
-		// StopCoroutine by name only stops coroutines that were started by name, and DoCache
-		// starts this one with an IEnumerator.
-		StopCoroutine("ThreadCacheHandler");
+		// Stops the run of an earlier DoCache, the only coroutine here. Its handler takes two values,
+		// so it is started with an IEnumerator, which StopCoroutine by name would not stop.
+		StopAllCoroutines();
 	}
 
 	void DestroyAllObject()

@@ -66,7 +66,7 @@ public class StageController : SingletonMonoBehaviour<StageController> {
 		if (!active) {
 			// Hiding is spread over frames, one changed object per frame; showing is done all at
 			// once.
-			StartCoroutine(CoSetActiveRecursively(active));
+			StartCoroutine("CoSetActiveRecursively", active);
 		} else {
 			for (int i = 0; i < listChilds.Count; i++) {
 				if (listChilds[i].gameObject.active != active) {

@@ -52,9 +52,9 @@ public class StageItem : MonoBehaviour {
 	
 	public void Refresh() {
 		
-		// The default sprite depends on the hint count of the stage currently chosen in the
-		// document, not on this item's own stage.
-		string		str					= "locked_" + Singleton<StageContainer>.Instance[Singleton<AppDocument>.Instance.city].listStage[Singleton<AppDocument>.Instance.stage].listHint.Count;
+		// The default sprite shows the hint count of this item's own stage; an item without a stage
+		// uses the stage currently chosen in the document.
+		string		str					= "locked_" + (null != _userData ? _userData : Singleton<StageContainer>.Instance[Singleton<AppDocument>.Instance.city].listStage[Singleton<AppDocument>.Instance.stage]).listHint.Count;
 		// Without a record the item keeps the locked sprite and shows no stars.
 		if (null != _record) {
 			if (!_record.locked) {

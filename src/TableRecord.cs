@@ -83,11 +83,11 @@ public class TableRecord
         {
             try
             {
-                StreamReader streamReader = new StreamReader(xmlFile);
-
-                xmlData = streamReader.ReadToEnd();
-
-                streamReader.Close();
+                // Closed also when reading throws, so the file is not left open.
+                using (StreamReader streamReader = new StreamReader(xmlFile))
+                {
+                    xmlData = streamReader.ReadToEnd();
+                }
             }
             catch (Exception e)
             {
@@ -119,13 +119,13 @@ public class TableRecord
 
         try
         {
-            XmlTextWriter xmlTextWriter = new XmlTextWriter(xmlFile, null);
+            // Closed also when writing throws, so the file is not left open and locked.
+            using (XmlTextWriter xmlTextWriter = new XmlTextWriter(xmlFile, null))
+            {
+                serializer.Serialize(xmlTextWriter, records);
 
-            serializer.Serialize(xmlTextWriter, records);
-
-            xmlDoc.Save(xmlTextWriter);
-
-            xmlTextWriter.Close();
+                xmlDoc.Save(xmlTextWriter);
+            }
         }
         catch (Exception e)
         {

@@ -27,6 +27,10 @@ public class tk2dSpriteMeshParticle : MonoBehaviour {
 	/// untouched.
 	/// </summary>
 	public void BuildMesh() {
+		// The mesh made by an earlier call is replaced below.
+		if (null != _mesh) {
+			Destroy(_mesh);
+		}
 		_mesh = _gameObject.GetComponent<MeshFilter>().mesh;
 		
 		_vertices = new Vector3[_mesh.vertices.Length];
@@ -45,5 +49,12 @@ public class tk2dSpriteMeshParticle : MonoBehaviour {
 
 		gameObject.GetComponent<MeshFilter>().mesh = mesh;
 		_mesh = mesh;
+	}
+
+	void OnDestroy() {
+		// A mesh made at run time is not freed with its object.
+		if (null != _mesh) {
+			Destroy(_mesh);
+		}
 	}
 }

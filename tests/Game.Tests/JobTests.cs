@@ -90,6 +90,8 @@ namespace Game.Tests
 			Assert.Contains(S("01.StageItem", "level_btn_alps_opened"), s[0]);
 			Assert.Contains(T("text", "01"), s[0]);
 			Assert.Contains(S("02.StageItem", "locked_1"), s[0]);
+			Assert.Contains(S("03.StageItem", "locked_2"), s[0]);	// each locked stage shows its own par
+			Assert.Contains(S("05.StageItem", "locked_3"), s[0]);
 			Assert.Contains(S("25.StageItem", "locked_1"), s[1]);
 			Assert.Contains(S("page02.comingSoon", "coming_soon"), s[1]);
 			Assert.DoesNotContain("01.StageItem", s[1]);
@@ -122,7 +124,7 @@ namespace Game.Tests
 			Assert.Contains(S("02.StageItem", "level_btn_alps_opened"), s[1]);
 			Assert.Contains(T("text", "02"), s[1]);
 			Assert.Equal(3, Count(s[1], "sprite \"stage_star_small\""));
-			Assert.Contains(S("03.StageItem", "locked_1"), s[1]);
+			Assert.Contains(S("03.StageItem", "locked_2"), s[1]);
 		}
 
 		[Fact]

@@ -1,4 +1,4 @@
-// Saved records and tables: the backup fallback, inventory records against their tables.
+// Saved records and tables: the backup fallback, inventory records against their tables and their change event.
 using System;
 using System.IO;
 using System.Linq;
@@ -59,6 +59,30 @@ namespace Game.Tests
 			Assert.False(r.DoInventory("Hints", 1));
 			Assert.True(r.DoInventory("money", 1));
 			Assert.Equal(2, r["money"].count);
+		}
+
+		[Fact]
+		public void InventoryChangeNoLongerRedrawsADestroyedCoinController()
+		{
+			var go = new GameObject("CoinController");
+			go.active = false;
+			var coins = go.AddComponent<CoinController>();
+			T Child<T>(string name) where T : Component
+			{
+				var c = new GameObject(name).AddComponent<T>();
+				c.transform.parent = go.transform;
+				return c;
+			}
+			coins._textGauge = Child<tk2dTextMesh>("textGauge");
+			coins._textGauge.gameObject.AddComponent<SimpleAnimation>();
+			coins._textCoin = Child<tk2dTextMesh>("textCoin");
+			coins._textCoinCNT = Child<tk2dTextMesh>("textCoinCNT");
+			coins._gaugeInfinite = Child<tk2dSprite>("gaugeInfinite");
+			go.active = true;
+			UnityEngine.Object.DestroyImmediate(go);	// as the scene is left
+			coins._textCoin.text = "gone";
+			Assert.True(Singleton<InventoryContainer>.Instance.DoInventory("Hints", 0));
+			Assert.Equal("gone", coins._textCoin.text);
 		}
 	}
 }

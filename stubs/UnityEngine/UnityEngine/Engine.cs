@@ -122,10 +122,10 @@ public static class Engine {
 		if (c is MonoBehaviour mb) StopCoroutines(mb);
 	}
 
-	internal static Coroutine StartCoroutine(MonoBehaviour mb, IEnumerator routine) {
+	internal static Coroutine StartCoroutine(MonoBehaviour mb, IEnumerator routine, string name = null) {
 		if (routine == null) return null;
 		if (!mb.go.live || !mb.go._active) { Debug.LogError("Coroutine couldn't be started because the the game object '" + mb.name + "' is inactive!"); return null; }
-		var co = new Coroutine { owner = mb, routine = routine };
+		var co = new Coroutine { owner = mb, routine = routine, name = name };
 		coroutines.Add(co);
 		Advance(co);
 		return co;
@@ -143,7 +143,8 @@ public static class Engine {
 		co.waitStart = Time.time;
 		co.waitFrame = Time.frameCount;
 	}
-	internal static void StopCoroutines(MonoBehaviour mb) { foreach (var c in coroutines) if (c.owner == (object)mb) c.done = true; }
+	// All of the behaviour's coroutines, or those started by the given name.
+	internal static void StopCoroutines(MonoBehaviour mb, string name = null) { foreach (var c in coroutines) if (c.owner == (object)mb && (name == null || c.name == name)) c.done = true; }
 
 	internal static Object Instantiate(Object original, Vector3? pos, Quaternion? rot) {
 		if (!original) throw new ArgumentException("The thing you want to instantiate is null.");

@@ -99,7 +99,7 @@ public class ScrollWindow : MonoBehaviour
 		{
 			OnMouseButtonUp();
 		}
-		else if(cellSize != Vector2.zero && useAccel && Vector3.zero != _samplingVelocity)
+		else if(cellSize == Vector2.zero && useAccel && Vector3.zero != _samplingVelocity)
 		{
 			_samplingVelocity *= 0.8f;
 			if(_samplingVelocity.magnitude < 0.01f)
@@ -107,7 +107,7 @@ public class ScrollWindow : MonoBehaviour
 				_samplingVelocity = Vector3.zero;
 			}
 			Vector3 velocity = _samplingVelocity * Time.deltaTime;
-			Vector3 pos = transform.localPosition - velocity - _initPosition;
+			Vector3 pos = transform.localPosition + velocity - _initPosition;
 			
 			pos = RecalcBoundary(pos);
 
@@ -119,16 +119,15 @@ public class ScrollWindow : MonoBehaviour
 	
 	void	OnMouseButtonDown()
 	{
-		_targetPosition = Vector3.zero;
-		iTween.Stop( gameObject );
-
 		Ray ray = viewCamera.ScreenPointToRay(Input.mousePosition);
 		RaycastHit hit;
-		// Presses that miss viewCollider leave _dragPosition as it was, so press and release
-		// ignore that drag.
+		// Presses that miss viewCollider leave _dragPosition and a running snap as they were, so
+		// press and release ignore that drag.
 		if(false == Physics.Raycast(ray, out hit) || hit.collider != viewCollider)
 			return;
 		
+		_targetPosition = Vector3.zero;
+		iTween.Stop( gameObject );
 		_dragVelocity = Vector3.zero;
 		_dragPosition = viewCamera.ScreenToWorldPoint(Input.mousePosition);
 		_dragPosition.z = 0.0f;
@@ -204,8 +203,9 @@ public class ScrollWindow : MonoBehaviour
 
 		Ray ray = viewCamera.ScreenPointToRay(Input.mousePosition);
 		RaycastHit hit;
+		// A release off viewCollider still ends the drag and snaps, but is no tap.
 		if(false == Physics.Raycast(ray, out hit) || hit.collider != viewCollider)
-			return;
+			marginLock = false;
 
 		Debug.Log( ray.ToString() );
 
@@ -230,7 +230,8 @@ public class ScrollWindow : MonoBehaviour
 	
 	/// <summary>
 	/// Picks the page from the offset, rounding to nearest when still and leaning toward the flick
-	/// direction otherwise; offset 2.4 cells with positive velocity gives 3, with negative gives 2.
+	/// direction otherwise; offset 2.4 cells with positive velocity gives 3, with negative gives 2, each
+	/// kept to the pages inside scrollRange.
 	/// </summary>
 	int CalcScrollIndex()
 	{
@@ -249,6 +250,10 @@ public class ScrollWindow : MonoBehaviour
 				{
 					sign = (int)Mathf.Floor(sub) + 1;
 				}
+				int max = (int)Mathf.Round(scrollRange.xMax / cellSize.x);
+				int min = (int)Mathf.Round(scrollRange.xMin / cellSize.x);
+				if(sign > max) { sign = max; }
+				if(sign < min) { sign = min; }
 				return sign;
 			}
 			else if(cellSize.y != 0.0f)
@@ -264,6 +269,10 @@ public class ScrollWindow : MonoBehaviour
 				{
 					sign = (int)Mathf.Floor(sub) + 1;
 				}
+				int max = (int)Mathf.Round(scrollRange.yMax / cellSize.y);
+				int min = (int)Mathf.Round(scrollRange.yMin / cellSize.y);
+				if(sign > max) { sign = max; }
+				if(sign < min) { sign = min; }
 				return sign;
 			}
 		}
@@ -287,7 +296,7 @@ public class ScrollWindow : MonoBehaviour
 		{
 			target.y = (nIndex) * cellSize.y;
 		}
-		target = RecalcBoundary(target - _initPosition);
+		target = RecalcBoundary(target);
 		_targetPosition = _initPosition + target;
 		
 		_dragVelocity = Vector3.zero;

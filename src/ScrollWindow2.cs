@@ -102,7 +102,7 @@ public class ScrollWindow2 : MonoBehaviour
 		{
 			OnMouseButtonUp();
 		}
-		else if(cellSize != Vector2.zero && useAccel && Vector3.zero != _samplingVelocity)
+		else if(cellSize == Vector2.zero && useAccel && Vector3.zero != _samplingVelocity)
 		{
 			_samplingVelocity *= 0.8f;
 			if(_samplingVelocity.magnitude < 0.01f)
@@ -110,7 +110,7 @@ public class ScrollWindow2 : MonoBehaviour
 				_samplingVelocity = Vector3.zero;
 			}
 			Vector3 velocity = _samplingVelocity * Time.deltaTime;
-			Vector3 pos = transform.localPosition - velocity - _initPosition;
+			Vector3 pos = transform.localPosition + velocity - _initPosition;
 			
 			pos = RecalcBoundary(pos);
 
@@ -122,14 +122,13 @@ public class ScrollWindow2 : MonoBehaviour
 
 	void	OnMouseButtonDown()
 	{
-		_targetPosition = Vector3.zero;
-		iTween.Stop( gameObject );
-		
 		Ray ray = viewCamera.ScreenPointToRay(Input.mousePosition);
 		RaycastHit hit;
 		if(false == Physics.Raycast(ray, out hit) || hit.collider != viewCollider)
 			return;
 		
+		_targetPosition = Vector3.zero;
+		iTween.Stop( gameObject );
 		_dragVelocity = Vector3.zero;
 		_dragPosition = viewCamera.ScreenToWorldPoint(Input.mousePosition);
 		_dragPosition.z = 0.0f;
@@ -254,6 +253,11 @@ public class ScrollWindow2 : MonoBehaviour
 				{
 					sign = (int)Mathf.Floor(sub) + 1;
 				}
+
+				int max = (int)(scrollRange.yMin / cellSize.y * -1);
+				int min = (int)(scrollRange.yMax / cellSize.y * -1);
+				if(sign > max) { sign = max; }
+				if(sign < min) { sign = min; }
 			}
 		}
 		// Negated so the returned index matches the sign used in SetScrollIndex.

@@ -12,7 +12,7 @@ public class AchievementList : GridContainer<IAchievementDescription>
 	}
 
 	void LayoutAchievementItem(IAchievementDescription lb, GameObject item, out bool clickable) {
-		item.name = _itemList.Count.ToString ();
+		item.name = string.Format ("{0:000}", _itemList.Count);
 
 		var labelMain = PlatformUI.AddSysLabel (item, lb.hidden ? "?????" : lb.title, 30, UIWidget.Pivot.Left);
 		labelMain.transform.SetLocalPositionXY (-130, 15);

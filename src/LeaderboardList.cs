@@ -13,9 +13,9 @@ public class LeaderboardList : GridContainer<ILeaderboard>
 
     private void LayoutLeaderboardItem(ILeaderboard lb, GameObject item, out bool clickable)
     {
-        // The row is named by its index at layout time, so with the grid sorted by name, rows keep
-        // insertion order and the tap handler can tell rows apart by name.
-        item.name = _itemList.Count.ToString();
+        // The row is named by its zero-padded index at layout time (row 7 is "007"), so with the grid
+        // sorted by name, rows keep insertion order and the tap handler can tell rows apart by name.
+        item.name = string.Format("{0:000}", _itemList.Count);
 
         UISysFontLabel label = PlatformUI.AddSysLabel(item, Locale.GetString("loading"), 30, UIWidget.Pivot.Left);
         label.gameObject.name = "title";

@@ -70,7 +70,7 @@ public class PlatformUI : SingletonMonoBehaviour<PlatformUI>
 	
 	UICamera uiCamera;
 	
-	Action closeCallback;
+	internal Action closeCallback;
 	
 	
 	public UIAtlas platformAtlas;
@@ -807,6 +807,7 @@ public class PlatformUI : SingletonMonoBehaviour<PlatformUI>
 		
 		uiCamera.enabled = show;
 		uiCamera.camera.enabled = show;
+		Platform._platformUIactivated = show;
 		
 	}
 	
@@ -932,12 +933,13 @@ public class PlatformUI : SingletonMonoBehaviour<PlatformUI>
 							}
 							else
 							{
+								playerName.text = Social.localUser.userName;
 								Platform.SystemAlert("Error","Update PlayerName Failed","ok");
 							}							
 						});
 						
 						// The label shows the loading text until the server replies. On failure it
-						// is not restored.
+						// shows the old name again.
 						playerName.text = Locale.GetString("loading");
 					}
 				}

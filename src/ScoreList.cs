@@ -12,6 +12,7 @@ using PriveLio;
 public class ScoreList : GridContainer<IScore>
 {
 	bool _loading=false;
+	int _request=0;
 	ILeaderboard _board = null;
 	HashSet<string> _reqUsers = new HashSet<string>();
 	
@@ -98,13 +99,17 @@ public class ScoreList : GridContainer<IScore>
 	// 점수 불러오기
 	void LoadScores(bool append)
 	{
-		// Only one load runs at a time, and calls made while one is pending are dropped.
+		// Only one load runs at a time, and calls made while one is pending are dropped. SetBoard
+		// and SetTimeScope reset the flag, so their load replaces the pending one.
 		if(_loading) return;
 		_loading = true;
+		int request = ++_request;
 
 		TaskManager.ClearSerial();
 		
 		TaskManager.SerialLoadScore(this._board, (bool success)=> {
+			// The reply to a replaced load is dropped.
+			if(request != _request) return;
 			// If the board changed during the request, the reply is dropped, but the loading flag
 			// is still reset.
 			if(PlatformUI.Instance.currentScoreID != this._board.id)
@@ -121,7 +126,7 @@ public class ScoreList : GridContainer<IScore>
 				if(_reqUsers.Count > 0)
 				{
 					Social.LoadUsers(_reqUsers.ToArray(), (IUserProfile[] users)=>{
-						if(users == null || users[0]==null)
+						if(users == null || users.Length == 0 || users[0]==null)
 						{
 							Debug.Log("user not found ");
 						}
@@ -142,7 +147,7 @@ public class ScoreList : GridContainer<IScore>
 								if(label == null)
 									continue;
 								
-								if(label.text == "...")
+								if(label.text == "..." && userDic.ContainsKey(e.model.userID))
 								{
 									label.text = userDic[e.model.userID].userName;
 								}
@@ -187,6 +192,7 @@ public class ScoreList : GridContainer<IScore>
 			else if(!NextPageAvailable() && _loadMore != null)
 			{
 				RemoveByView(_loadMore);
+				_loadMore = null;
 			}
 
 			UpdateGrid();
@@ -208,6 +214,8 @@ public class ScoreList : GridContainer<IScore>
 			// A new time range starts again from the first page of 25.
 			_board.range = new Range(1, 25);
 			Clear();
+			_loadMore = null;
+			_loading = false;
 			LoadScores(false);
 		}
 	}
@@ -239,6 +247,8 @@ public class ScoreList : GridContainer<IScore>
 		newBoard.range = new Range(1, 25);
 		_board = newBoard;
 		Clear ();
+		_loadMore = null;
+		_loading = false;
 		LoadScores(false);
 	}
 }

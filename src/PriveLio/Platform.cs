@@ -34,7 +34,7 @@ namespace PriveLio
         /// </summary>
         static public List<UnityEngine.SocialPlatforms.Impl.AchievementDescription> achievements;
         
-        private static bool _platformUIactivated;
+        internal static bool _platformUIactivated;
         public static Wallet wallet;
 
         /// <summary>
@@ -113,6 +113,7 @@ namespace PriveLio
         /// </summary>
         static public void ShowLeaderboardUI(Action onClose = null)
         {
+            if (onClose != null) PlatformUI.Instance.closeCallback = onClose;
             Social.ShowLeaderboardUI();
         }
 
@@ -121,6 +122,7 @@ namespace PriveLio
         /// </summary>
         static public void ShowAchievementUI(Action onClose = null)
         {
+            if (onClose != null) PlatformUI.Instance.closeCallback = onClose;
             Social.ShowAchievementsUI();
         }
 

@@ -238,7 +238,7 @@ namespace Game.Tests
 		public void Leaderboards_OfflineThenOnlineWithSyncAndNameEdit()
 		{
 			string save = PlayerSession.NewSave();
-			var output = PlayerSession.Run("wait 1\nkey L\nwait 1\nscreen\ntap 0\nwait 1\nscreen\ntap Week\nwait 1\ntap btnBack\nwait 1\n" +
+			var output = PlayerSession.Run("wait 1\nkey L\nwait 1\nscreen\ntap 000\nwait 1\nscreen\ntap Week\nwait 1\ntap btnBack\nwait 1\n" +
 				"tap tabAchievement\nwait 1\nscreen\ntap btnClose\nwait 1\nquit\n", save, "PlatformExample");
 			var s = Screens(output);
 			Assert.Contains("PlatformExample: score reported True", output);
@@ -252,7 +252,8 @@ namespace Game.Tests
 			using (var server = new JobServer())
 			{
 				var env = new Dictionary<string, string> { { "SCOREOID_URL", server.Url }, { "SCOREOID_GAME_ID", "test" } };
-				output = PlayerSession.Run("wait 2\nkey L\nwait 2\nscreen\ntap btnEditName\nwait 1\nanswer Bartholomew Bob\nwait 2\nscreen\ntap 0\nwait 2\nscreen\nquit\n",
+				output = PlayerSession.Run("wait 2\nkey L\nwait 2\nscreen\ntap btnEditName\nwait 1\nanswer Bartholomew Bob\nwait 2\nscreen\ntap 000\nwait 2\nscreen\n" +
+					"tap Week\ntap Today\nwait 2\nscreen\nquit\n",
 					save, "PlatformExample", env);
 			}
 			s = Screens(output);
@@ -268,6 +269,11 @@ namespace Game.Tests
 			var edit = Regex.Match(s[1], "btnEditName sprite \"btn_edit\" \\((\\d+),");
 			Assert.True(name.Success && int.Parse(edit.Groups[1].Value) - 20 > int.Parse(name.Groups[1].Value) + 15 * 15 / 2, s[1]);
 			Assert.Contains("text \"1,200 points\"", s[2]);
+			// Today, tapped while the week's scores still load, loads today's in their place; the week's late reply adds nothing.
+			var today = Regex.Matches(output.Substring(output.IndexOf("> tap Today")), "call getBestScores with Params\n((?:  > .*\n)+)")
+				.Select(m => Regex.Matches(m.Groups[1].Value, "> (\\w+)  :  (.*)").ToDictionary(p => p.Groups[1].Value, p => p.Groups[2].Value));
+			Assert.Contains(today, p => p["start_date"] != "" && p["start_date"] == p["end_date"]);
+			Assert.Equal(1, Count(s[3], "players in total"));
 		}
 
 		[Fact]
@@ -279,7 +285,7 @@ namespace Game.Tests
 			{
 				var env = new Dictionary<string, string> { { "SCOREOID_URL", server.Url }, { "SCOREOID_GAME_ID", "test" } };
 				output = PlayerSession.Run("wait 3\nquit\n", null, "TestScoreoidAPI", env);
-				view = PlayerSession.Run("wait 2\nkey L\nwait 2\nscreen\ntap 0\nwait 2\nscreen\ntap btnBack\nwait 2\ntap 1\nwait 2\nscreen\n" + up +
+				view = PlayerSession.Run("wait 2\nkey L\nwait 2\nscreen\ntap 000\nwait 2\nscreen\ntap btnBack\nwait 2\ntap 001\nwait 2\nscreen\n" + up +
 					"wait 1\nscreen\ntap __stringEntry__\nwait 2\ndrag 480 100 480 500\nscreen\nquit\n", null, "PlatformExample", env);
 			}
 			// The example's random names may meet (about one run in 200); such a player is refused and scores nothing.

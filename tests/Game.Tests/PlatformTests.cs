@@ -1,4 +1,5 @@
-// The PriveLio platform: wallet counts and their save, billing answering unpaid, offline leaderboards.
+// The PriveLio platform: wallet counts and their save, billing answering unpaid, offline leaderboards, its UI's
+// open state and close callback.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -108,6 +109,28 @@ namespace Game.Tests
 			p.LoadScores(lb, ok.Add);
 			Assert.Equal(30, ((Score)lb.localUserScore).value);
 			Assert.Equal(Platform.leaderboards[0].title, lb.title);
+		}
+
+		[Fact]
+		public void PlatformUIIsActiveWhileShownAndCallsBackOnClose()
+		{
+			var was = Social.Active;
+			Social.Active = PPrefsSocialPlatform.Instance;
+			Social.localUser.Authenticate(null);
+			var closed = new List<string>();
+			try
+			{
+				Platform.ShowLeaderboardUI(() => closed.Add("leaderboard"));
+				Engine.Step(); Engine.Step();
+				Assert.True(Platform.IsUIActive());
+				PlatformUI.Instance.gameObject.SendMessage("OnClose", PlatformUI.Instance.gameObject);
+				Assert.False(Platform.IsUIActive());
+				Platform.ShowAchievementUI(() => closed.Add("achievement"));
+				Engine.Step(); Engine.Step();
+				PlatformUI.Instance.gameObject.SendMessage("OnClose", PlatformUI.Instance.gameObject);
+				Assert.Equal(new[] { "leaderboard", "achievement" }, closed);
+			}
+			finally { Social.Active = was; }
 		}
 	}
 }

@@ -20,7 +20,7 @@ public class AchievementList : GridContainer<IAchievementDescription>
 		var labelDesc = PlatformUI.AddSysLabel (item, lb.hidden ? string.Empty : lb.unachievedDescription, 25, UIWidget.Pivot.Left);
 		labelDesc.transform.SetLocalPositionXY (-130, -15);
 		labelDesc.gameObject.name = "description";
-		(labelDesc.color) = new Color32 (200, 200, 200, 255);
+		labelDesc.color = new Color32 (200, 200, 200, 255);
 		
 		var countLabel = PlatformUI.AddLabel (item, string.Empty, 1.0f, UIWidget.Pivot.Center);
 		countLabel.depth = 11;

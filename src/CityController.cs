@@ -157,8 +157,6 @@ public class CityController : SingletonMonoBehaviour<CityController>
 			return;
 		}
 		
-		ScrollWindow scrollWindow = this.scrollWindow;
-		
 		NotificationCenter.SendMessage(gameObject, "OnMsgScrollEnd");
 		
 		Debug.Log("test");

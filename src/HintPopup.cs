@@ -49,8 +49,6 @@ public class HintPopup : MonoBehaviour
 
     void Refresh()
     {
-        const bool flag = true;
-
         if (null == _record)
         {
             return;
@@ -59,7 +57,7 @@ public class HintPopup : MonoBehaviour
         // Exactly one of the two buttons is shown: Use when the record has no hint, Delete when it
         // has one.
         this.btnUseHint.gameObject.active = !_record.hint;
-        this.btnDeleteHint.gameObject.active = flag == _record.hint;
+        this.btnDeleteHint.gameObject.active = _record.hint;
         textHint.text = string.Format("x {0}", CoinController.Instance.hintsCount().ToString());
         textHint.Commit();
     }

@@ -27,7 +27,7 @@ public class InventoryItemList : GridContainer<InventoryItem>
 
 		var sprite = NGUITools.AddWidget<UISprite>(item);
 		sprite.atlas = PlatformUI.Instance.userAtlas;
-		sprite.spriteName = (string)model.id;
+		sprite.spriteName = model.id;
 		sprite.gameObject.name = "icon";
 		sprite.transform.SetLocalPositionZ(-1);
 		sprite.MakePixelPerfect ();
@@ -48,7 +48,7 @@ public class InventoryItemList : GridContainer<InventoryItem>
 		}
 
 		if (model.name != null) {
-			var label = PlatformUI.AddSysLabel (item, (string)model.name, 25, UIWidget.Pivot.Center);
+			var label = PlatformUI.AddSysLabel (item, model.name, 25, UIWidget.Pivot.Center);
 			label.color = Color.black;
 			label.transform.SetLocalPositionXY(0, -90);
 		} else {

@@ -7,7 +7,7 @@ public class LeaderboardList : GridContainer<ILeaderboard>
 {
     public LeaderboardList(GameObject parent):base(parent,500,120)
     {
-        SetLayoutFunc(new GridContainer<ILeaderboard>.LayoutFunc(LayoutLeaderboardItem));
+        SetLayoutFunc(LayoutLeaderboardItem);
         _grid.sorted = true;
     }
 

@@ -1046,7 +1046,7 @@ public class PlatformUI : SingletonMonoBehaviour<PlatformUI>
 	{
 		MessageBlock.SetActiveRecursively(true);
 		MessageBlock.transform.Find("msg").GetComponent<UISysFontLabel>().text = Locale.GetString(msg);
-		TweenColor.Begin(MessageBlock, 0.3f, (Color)new Color32(0,0,0,171 ));
+		TweenColor.Begin(MessageBlock, 0.3f, new Color32(0,0,0,171 ));
 	}
 	
 	void UnBlock()

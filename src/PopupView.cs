@@ -152,7 +152,6 @@ public class PopupView : MonoBehaviour
 
         RaycastHit hitInfo;
         Ray ray = viewCamera.ScreenPointToRay(mousePosition);
-        bool result = Physics.Raycast(ray, out hitInfo);
-        return result;
+        return Physics.Raycast(ray, out hitInfo);
     }
 }

@@ -34,8 +34,7 @@ public class PuzzleStateGame : PuzzleState
 		}
 		else if( Input.GetMouseButton( 0 ) && !Input.GetMouseButtonUp( 0 ) )
 		{
-			bool result = context.ButtonPressProcess();
-			if( true == result )
+			if( context.ButtonPressProcess() )
 			{
 				context.StartCoroutine( context.Simulate( 0.25f, true ));
 			}
@@ -104,9 +103,8 @@ public class PuzzleStateEdit : PuzzleState
 	{
 		if( Input.GetMouseButtonDown( 0 ) )
 		{
-			bool result = context.ButtonDownProcess();
 			// A palette pick is tried only when the controller did not take the press itself.
-			if(false == result)
+			if(false == context.ButtonDownProcess())
 			{
 				Vector3 position = context.GetInputPosition();
 				PuzzleItem item = GetEditPuzzleItem(position);

@@ -53,10 +53,9 @@ public class ResourceCacher : MonoBehaviour
 	{
 		for (int i = 0; i < list.Count; i++)
 		{
-			Object mat = list[i];
 			// Each cached entry is destroyed as well as dropped, so Flush invalidates any other
 			// reference to these assets.
-			Object.DestroyObject(mat);
+			Object.DestroyObject(list[i]);
 		}
 		list.Clear();
 	}

@@ -36,8 +36,7 @@ public class ScrollWindow : MonoBehaviour
 	{
 		get
 		{
-			Vector3 sub = transform.localPosition - _initPosition;
-			return sub;
+			return transform.localPosition - _initPosition;
 		}
 	}
 	
@@ -188,9 +187,7 @@ public class ScrollWindow : MonoBehaviour
 		// it.
 		if(timeDiff >= 0.03f)
 		{
-			Vector3 s = (position - _samplingPosition) / timeDiff;
-			
-			_samplingVelocity = s;
+			_samplingVelocity = (position - _samplingPosition) / timeDiff;
 			_samplingTick = Time.time;
 			_samplingPosition = position;
 		}
@@ -209,10 +206,6 @@ public class ScrollWindow : MonoBehaviour
 
 		Debug.Log( ray.ToString() );
 
-		Vector3 position = viewCamera.ScreenToWorldPoint(Input.mousePosition);
-		Vector3 distance = _dragPosition - position;
-		distance.z = 0.0f;
-		
 		_dragPosition = Vector3.zero;
 		if(cellSize != Vector2.zero)
 		{

@@ -36,8 +36,7 @@ public class ScrollWindow2 : MonoBehaviour
 	{
 		get
 		{
-			Vector3 sub = transform.localPosition - _initPosition;
-			return sub;
+			return transform.localPosition - _initPosition;
 		}
 
 		set
@@ -180,9 +179,7 @@ public class ScrollWindow2 : MonoBehaviour
 		float timeDiff = Time.time - _samplingTick;
 		if(timeDiff >= 0.03f)
 		{
-			Vector3 s = (position - _samplingPosition) / timeDiff;
-			
-			_samplingVelocity = s;
+			_samplingVelocity = (position - _samplingPosition) / timeDiff;
 			_samplingTick = Time.time;
 			_samplingPosition = position;
 		}
@@ -192,10 +189,6 @@ public class ScrollWindow2 : MonoBehaviour
 	{
 		if(_dragPosition == Vector3.zero)
 			return;
-		
-		Vector3 position = viewCamera.ScreenToWorldPoint(Input.mousePosition);
-		Vector3 distance = _dragPosition - position;
-		distance.z = 0.0f;
 		
 		_dragPosition = Vector3.zero;
 		if(cellSize != Vector2.zero)

@@ -27,7 +27,7 @@ public class StageContainer : Singleton<StageContainer>
 			StageInfo info = _listInfo[index];
 			info.Load();
 			
-			return _listInfo[index];
+			return info;
 		}
 	}
 	
@@ -41,7 +41,7 @@ public class StageContainer : Singleton<StageContainer>
 				if (info.name == name)
 				{
 					info.Load();
-					return _listInfo[i];
+					return info;
 				}
 			}
 			// An unknown name returns null rather than throwing.
@@ -77,7 +77,7 @@ public class StageContainer : Singleton<StageContainer>
 		XmlNodeList nodeCities = doc.SelectNodes("define/city/city");
 		foreach (XmlNode city in nodeCities)
 		{
-			string cityName = (city.Attributes["name"]).InnerText;
+			string cityName = city.Attributes["name"].InnerText;
 			
 			StageInfo info = new StageInfo();
 			_listInfo.Add(info);

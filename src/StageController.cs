@@ -69,8 +69,8 @@ public class StageController : SingletonMonoBehaviour<StageController> {
 			StartCoroutine("CoSetActiveRecursively", active);
 		} else {
 			for (int i = 0; i < listChilds.Count; i++) {
-				if (listChilds[i].gameObject.active != active) {
-					listChilds[i].gameObject.active = active;
+				if (listChilds[i].active != active) {
+					listChilds[i].active = active;
 				}
 			}
 		}
@@ -79,8 +79,8 @@ public class StageController : SingletonMonoBehaviour<StageController> {
 	private IEnumerator CoSetActiveRecursively(bool active) {
 		int i = 0;
 		while(i < listChilds.Count) {
-			if (listChilds[i].gameObject.active != active) {
-				listChilds[i].gameObject.active = active;
+			if (listChilds[i].active != active) {
+				listChilds[i].active = active;
 				yield return 0;
 			}
 			i++;
@@ -196,14 +196,12 @@ public class StageController : SingletonMonoBehaviour<StageController> {
 		if (null == obj)	return;
 		if (scrollWindow.gameObject != obj) return;
 		
-		ScrollWindow	scroll			= scrollWindow;
-		
 		NotificationCenter.SendMessage(gameObject, "OnMsgScrollEnd");
 
 		Debug.Log("test2");
 		// Only when marginLock is set is the release position treated as a tap, by hit-testing
 		// buttons under the pointer.
-		if (!scroll.marginLock)	{
+		if (!scrollWindow.marginLock)	{
 			return;
 		}
 		

@@ -30,11 +30,10 @@ public class StageInfo
 	public bool Load()
 	{
 		string cityName = name;
-		StageInfo stageInfo = this;
 		
 		// Parses at most once. Later calls return false, so false does not necessarily mean a
 		// failure.
-		if (stageInfo._complete)
+		if (_complete)
 		{
 			return false;
 		}
@@ -49,7 +48,7 @@ public class StageInfo
 		
 		// This is set before parsing. If the XML throws, the city stays marked as loaded with a
 		// partial list.
-		stageInfo._complete = true;
+		_complete = true;
 		
 		doc.LoadXml(text.text);
 		
@@ -73,9 +72,9 @@ public class StageInfo
 				// bottom row.
 				if (null == item.Attributes["order"])
 				{
-					string xString = (item.Attributes["x"]).InnerText;
+					string xString = item.Attributes["x"].InnerText;
 					string[] xSubString = xString.Split(charSeparatorsCommon);
-					for (int j = (xSubString.Length - 1); 0 <= j; j--)
+					for (int j = xSubString.Length - 1; 0 <= j; j--)
 					{
 						stage.listBlock.Insert(0, System.Convert.ToInt32(xSubString[j]));
 					}
@@ -108,7 +107,7 @@ public class StageInfo
 					stage.listHint.Add(hint);
 				}
 			}
-			stageInfo.listStage.Add(stage);
+			listStage.Add(stage);
 		}
 		
 		return true;

@@ -26,10 +26,7 @@ public class TapjoyHelper : AutoActivatorSingleton<TapjoyHelper>
         { 
             get 
             {
-                string result = string.Empty;
-                result = appID_Android;
-                
-                return result;
+                return appID_Android;
             }
         }
 
@@ -37,10 +34,7 @@ public class TapjoyHelper : AutoActivatorSingleton<TapjoyHelper>
         { 
             get 
             {
-                string result = string.Empty;
-                result = secretKey_Android;
-                
-                return result;
+                return secretKey_Android;
             }
         }
     }

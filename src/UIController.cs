@@ -107,8 +107,7 @@ public class UIController : SingletonMonoBehaviour<UIController>
 		// The title sprite name comes from the lower-cased stage name, e.g. a name of "Paris"
 		// gives "stage_title_paris_02"; that sprite must exist in the collection.
 		StageInfo stageInfo = Singleton<StageContainer>.Instance[Singleton<AppDocument>.Instance.city];
-		var spriteName = string.Format("stage_title_{0}_02", stageInfo.name.ToLower());
-		textCity.spriteName = spriteName;
+		textCity.spriteName = string.Format("stage_title_{0}_02", stageInfo.name.ToLower());
 	}
 	void OnMsgChangeStage()
 	{

@@ -63,14 +63,12 @@ public class tk2dChildFadeInOut : MonoBehaviour {
 		// The lists stay empty when no fade is set.
 		if (_dir == eDirection.eFadeNone) return;
 
-		tk2dBaseSprite[] arComp1 = gameObject.GetComponentsInChildren<tk2dBaseSprite>();
-		_listSprite.AddRange(arComp1);
+		_listSprite.AddRange(gameObject.GetComponentsInChildren<tk2dBaseSprite>());
 		for (int i=0; i<_listSprite.Count; i++) {
 			_listSpriteColor.Add(_listSprite[i].color);
 		}
 		
-		tk2dTextMesh[] arComp2 = gameObject.GetComponentsInChildren<tk2dTextMesh>();
-		_listText.AddRange(arComp2);
+		_listText.AddRange(gameObject.GetComponentsInChildren<tk2dTextMesh>());
 		for (int i=0; i<_listText.Count; i++) {
 			_listTextColor.Add(_listText[i].color);
 		}	

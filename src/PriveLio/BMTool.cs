@@ -19,7 +19,7 @@ namespace PriveLio
 			Vector2 screenSize = GetScreenPixelSize();
 			float screenRatio = screenSize.y / screenSize.x;
 		
-			float texRatio = (float)tex.height / (float)tex.width;
+			float texRatio = (float)tex.height / tex.width;
 		
 			Vector3 gtexScale = new Vector3(0.16f * texRatio * screenRatio, 0.20f, 1f);
 			gtex.transform.localScale = gtexScale;

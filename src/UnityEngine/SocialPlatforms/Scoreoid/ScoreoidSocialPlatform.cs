@@ -211,12 +211,11 @@ public class ScoreoidSocialPlatform : Singleton<ScoreoidSocialPlatform>,ISocialP
 	//
 	#region USER
 	private void DecideUserName(string newUsername,Action<bool> callback){
-		string queryName = newUsername;
-		API.getPlayer(queryName,delegate(Hashtable userData){
+		API.getPlayer(newUsername,delegate(Hashtable userData){
 			if(userData == null){
-				API.createPlayer(queryName , UnityEngine.SystemInfo.operatingSystem, achievementToJson(),(bool success)=>{
+				API.createPlayer(newUsername , UnityEngine.SystemInfo.operatingSystem, achievementToJson(),(bool success)=>{
 					if(success){
-						API.getPlayer(queryName,delegate(Hashtable userData2){
+						API.getPlayer(newUsername,delegate(Hashtable userData2){
 							_localUser.setData(userData2);
 							applyFromHashtable(_localUser["achievements"] as string);
 							Platform.SafeCallback(callback,true);
@@ -242,7 +241,7 @@ public class ScoreoidSocialPlatform : Singleton<ScoreoidSocialPlatform>,ISocialP
 				}					
 				else{
 					System.Random _rng = new System.Random();
-					DecideUserName(queryName+_rng.Next(0,9),callback);
+					DecideUserName(newUsername+_rng.Next(0,9),callback);
 					return;
 				}
 			

@@ -11,13 +11,13 @@ public class AchievementList : GridContainer<IAchievementDescription>
 		SetLayoutFunc(this.LayoutAchievementItem);
 	}
 
-	void LayoutAchievementItem(IAchievementDescription lb, GameObject item, out bool clickable) {
+	void LayoutAchievementItem(IAchievementDescription desc, GameObject item, out bool clickable) {
 		item.name = string.Format ("{0:000}", _itemList.Count);
 
-		var labelMain = PlatformUI.AddSysLabel (item, lb.hidden ? "?????" : lb.title, 30, UIWidget.Pivot.Left);
+		var labelMain = PlatformUI.AddSysLabel (item, desc.hidden ? "?????" : desc.title, 30, UIWidget.Pivot.Left);
 		labelMain.transform.SetLocalPositionXY (-130, 15);
 
-		var labelDesc = PlatformUI.AddSysLabel (item, lb.hidden ? string.Empty : lb.unachievedDescription, 25, UIWidget.Pivot.Left);
+		var labelDesc = PlatformUI.AddSysLabel (item, desc.hidden ? string.Empty : desc.unachievedDescription, 25, UIWidget.Pivot.Left);
 		labelDesc.transform.SetLocalPositionXY (-130, -15);
 		labelDesc.gameObject.name = "description";
 		labelDesc.color = new Color32 (200, 200, 200, 255);
@@ -65,25 +65,25 @@ public class AchievementList : GridContainer<IAchievementDescription>
 					var iconBG = view.Find("iconBG").GetComponent<UISprite>(); 
 					iconBG.spriteName = "achievement_base";
 					
-					var iconSprite_c = view.Find("icon").GetComponent<UIFilledSprite>();
-					iconSprite_c.atlas = PlatformUI.Instance.userAtlas;
-					iconSprite_c.spriteName = ach.id;
-					iconSprite_c.MakePixelPerfect ();
-					iconSprite_c.color = Color.white;
-					iconSprite_c.fillAmount = 1;
-					iconSprite_c.transform.SetLocalPositionZ(-1.0f);
+					var iconSprite = view.Find("icon").GetComponent<UIFilledSprite>();
+					iconSprite.atlas = PlatformUI.Instance.userAtlas;
+					iconSprite.spriteName = ach.id;
+					iconSprite.MakePixelPerfect ();
+					iconSprite.color = Color.white;
+					iconSprite.fillAmount = 1;
+					iconSprite.transform.SetLocalPositionZ(-1.0f);
 					
 					view.Find("percent").gameObject.SetActiveRecursively (false);
 					view.Find("description").GetComponent<UISysFontLabel> ().text = model.achievedDescription;
 				}
 				else if (ach.percentCompleted > 0) {		// incomplete
-					var iconSprite_i = view.Find("icon").GetComponent<UIFilledSprite>();
-					iconSprite_i.color = new Color32(245, 131, 35, 255);
-					iconSprite_i.spriteName = "achievement_blank";
-					var countLabel_i = view.Find("percent").GetComponent<UILabel>();
-					iconSprite_i.fillAmount = (float)ach.percentCompleted;
-					countLabel_i.text = ((float)ach.percentCompleted*100) + "%";
-					countLabel_i.color = new Color32 (245, 131, 35, 255);
+					var iconSprite = view.Find("icon").GetComponent<UIFilledSprite>();
+					iconSprite.color = new Color32(245, 131, 35, 255);
+					iconSprite.spriteName = "achievement_blank";
+					var countLabel = view.Find("percent").GetComponent<UILabel>();
+					iconSprite.fillAmount = (float)ach.percentCompleted;
+					countLabel.text = ((float)ach.percentCompleted*100) + "%";
+					countLabel.color = new Color32 (245, 131, 35, 255);
 				}
 			}
 			UpdateGrid ();

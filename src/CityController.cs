@@ -226,7 +226,7 @@ public class CityController : SingletonMonoBehaviour<CityController>
 		NotificationCenter.SendMessage(gameObject, "OnMsgChangeCity");
 		
 		SingletonMonoBehaviour<StageController>.Instance.Load(info);
-		float time0 = 0.8f;
+		float time = 0.8f;
 		float delay = 0.5f;
 		
 		btnPrev.targetObject = SingletonMonoBehaviour<StageController>.Instance.gameObject;
@@ -236,10 +236,10 @@ public class CityController : SingletonMonoBehaviour<CityController>
 		iTween.Stop(container, true);
 		// The city view shrinks and fades out, while the stage view grows in after a 0.5 s delay.
 		// Its oncomplete hides this view.
-		iTween.ScaleTo(container, Vector3.zero, time0);
-		container.GetComponent<tk2dChildFadeInOut>().FadeOut(time0 / 4.0f, 0.0f);
-		iTween.ScaleTo(child, iTween.Hash("scale", Vector3.one, "time", time0, "delay", delay, "oncomplete", "OnMsgPostBtnCity", "oncompletetarget", this.gameObject));
-		child.GetComponent<tk2dChildFadeInOut>().FadeIn(time0 / 4.0f, delay);
+		iTween.ScaleTo(container, Vector3.zero, time);
+		container.GetComponent<tk2dChildFadeInOut>().FadeOut(time / 4.0f, 0.0f);
+		iTween.ScaleTo(child, iTween.Hash("scale", Vector3.one, "time", time, "delay", delay, "oncomplete", "OnMsgPostBtnCity", "oncompletetarget", this.gameObject));
+		child.GetComponent<tk2dChildFadeInOut>().FadeIn(time / 4.0f, delay);
 		
 		NotificationCenter.SendMessage(gameObject, "OnMsgSwitchStageView");
 		

@@ -49,13 +49,13 @@ public class IntroSceneController : MonoBehaviour
 	void LoadAnimation()
 	{
 		// The modulus is Length+1 so the cycle includes a frame with nothing shown; with 3 images
-		// num runs 0,1,2,3 and back to 0.
-		int num = loadIndex % (loading.Length + 1);
+		// shown runs 0,1,2,3 and back to 0.
+		int shown = loadIndex % (loading.Length + 1);
 		++loadIndex;
 		
 		for( int i = 0; i < loading.Length; i ++ )
 		{
-			loading[i].active = (i < num) ? true : false;
+			loading[i].active = (i < shown) ? true : false;
 		}
 	}
 }

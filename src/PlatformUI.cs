@@ -596,16 +596,16 @@ public class PlatformUI : SingletonMonoBehaviour<PlatformUI>
 				{
 					// The granted item is looked up again by price ID, not taken from the clicked
 					// row. An unknown ID returns before UnBlock, so the block stays up.
-					var __item = Platform.Info.GetShopItemByPriceID(item.GetPriceID());
-					if(__item == null)
+					var gained = Platform.Info.GetShopItemByPriceID(item.GetPriceID());
+					if(gained == null)
 					{
 						Debug.LogWarning("Purchase success from unknown Item :" + item.GetPriceID());
 						return;
 					}
-					Wallet.Gain(__item);
+					Wallet.Gain(gained);
 					store_inventoryMoney.text = Wallet.balanceString;
 					myItemGrid.Update();
-					shopItemGrid.SetItemFilter(__item.GetPriceType(), true);
+					shopItemGrid.SetItemFilter(gained.GetPriceType(), true);
 				}
 				else
 					Debug.LogError("purchase_fail");
@@ -781,9 +781,9 @@ public class PlatformUI : SingletonMonoBehaviour<PlatformUI>
 	void Show(bool show)
 	{
 		{
-			var _c = NGUITools.FindActive<Camera>();		
+			var cameras = NGUITools.FindActive<Camera>();		
 			int inv = int.MinValue;
-			foreach (Camera c in _c)
+			foreach (Camera c in cameras)
 			{
 				// Ignore new Platform UI
 				if(c.cullingMask == inv) continue;
@@ -867,12 +867,12 @@ public class PlatformUI : SingletonMonoBehaviour<PlatformUI>
 			
 			TaskManager.DoNextFrame(()=>{
 				
-				Vector3 noname = playerName.transform.localPosition;
+				Vector3 editPosition = playerName.transform.localPosition;
 				// The edit button is placed 10 units right of the name label's end. Label width
 				// comes from localScale.x, which is read a frame later once the text has been laid
 				// out.
-				noname.x += playerName.transform.localScale.x + 10;
-				playerNameEdit.transform.localPosition = noname;
+				editPosition.x += playerName.transform.localScale.x + 10;
+				playerNameEdit.transform.localPosition = editPosition;
 				
 			}
 			,1);
@@ -924,9 +924,9 @@ public class PlatformUI : SingletonMonoBehaviour<PlatformUI>
 								playerName.text = newname;
 								local.SetUserName(newname);
 								TaskManager.DoNextFrame(()=>{
-									Vector3 noname = playerName.transform.localPosition;
-									noname.x += playerName.transform.localScale.x + 10;
-									playerNameEdit.transform.localPosition = noname;
+									Vector3 editPosition = playerName.transform.localPosition;
+									editPosition.x += playerName.transform.localScale.x + 10;
+									playerNameEdit.transform.localPosition = editPosition;
 									
 								}
 								,1);
@@ -1054,7 +1054,7 @@ public class PlatformUI : SingletonMonoBehaviour<PlatformUI>
 		TweenColor tw = TweenColor.Begin(MessageBlock, 0.3f, Color.clear );
 		// The block stays active until the fade-out finishes, so input remains blocked for the 0.3
 		// s of the fade.
-		tw.onFinished = (UITweener) =>
+		tw.onFinished = tween =>
 			{
 			MessageBlock.SetActiveRecursively(false);
 			};

@@ -86,17 +86,17 @@ public class PuzzleStateEdit : PuzzleState
 	public PuzzleItem GetEditPuzzleItem( Vector3 position )
 	{
 		Point p = Coordinate.WorldToPuzzle( position );
-		int num = Coordinate.PuzzleToIndex( p );
+		int index = Coordinate.PuzzleToIndex( p );
 		
 		int width = Coordinate.width;
 		int height = Coordinate.height;
 		
 		// Only indices in the palette row map to an item; anything on the board or beyond returns
 		// null.
-		if( num < width * height || num >= width * (height+1) )
+		if( index < width * height || index >= width * (height+1) )
 			return null;
 		
-		return _prototype[ num - width * height ];
+		return _prototype[ index - width * height ];
 	}
 	
 	public override bool Execute (PuzzleController context)

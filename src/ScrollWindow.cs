@@ -233,40 +233,40 @@ public class ScrollWindow : MonoBehaviour
 			if(cellSize.x != 0.0f)
 			{
 				float sub = offset.x / cellSize.x;
-				int sign = (int)Mathf.Round(sub);
+				int index = (int)Mathf.Round(sub);
 				
 				if(_samplingVelocity.x < 0.0f)
 				{
-					sign = (int)Mathf.Ceil(sub) - 1;
+					index = (int)Mathf.Ceil(sub) - 1;
 				}
 				if(_samplingVelocity.x > 0.0f)
 				{
-					sign = (int)Mathf.Floor(sub) + 1;
+					index = (int)Mathf.Floor(sub) + 1;
 				}
 				int max = (int)Mathf.Round(scrollRange.xMax / cellSize.x);
 				int min = (int)Mathf.Round(scrollRange.xMin / cellSize.x);
-				if(sign > max) { sign = max; }
-				if(sign < min) { sign = min; }
-				return sign;
+				if(index > max) { index = max; }
+				if(index < min) { index = min; }
+				return index;
 			}
 			else if(cellSize.y != 0.0f)
 			{
 				float sub = offset.y / cellSize.y;
-				int sign = (int)Mathf.Round(sub);
+				int index = (int)Mathf.Round(sub);
 				
 				if(_samplingVelocity.y < 0.0f)
 				{
-					sign = (int)Mathf.Ceil(sub) - 1;
+					index = (int)Mathf.Ceil(sub) - 1;
 				}
 				if(_samplingVelocity.y > 0.0f)
 				{
-					sign = (int)Mathf.Floor(sub) + 1;
+					index = (int)Mathf.Floor(sub) + 1;
 				}
 				int max = (int)Mathf.Round(scrollRange.yMax / cellSize.y);
 				int min = (int)Mathf.Round(scrollRange.yMin / cellSize.y);
-				if(sign > max) { sign = max; }
-				if(sign < min) { sign = min; }
-				return sign;
+				if(index > max) { index = max; }
+				if(index < min) { index = min; }
+				return index;
 			}
 		}
 		return 0;

@@ -207,22 +207,22 @@ public class ScrollWindow2 : MonoBehaviour
 	
 	int CalcScrollIndex()
 	{
-		int sign = 0;
+		int index = 0;
 		if(cellSize != Vector2.zero)
 		{
 			if(cellSize.x != 0.0f)
 			{
 				float sub = offset.x / cellSize.x;
 				
-				sign = (int)Mathf.Round(sub);
+				index = (int)Mathf.Round(sub);
 				
 				if(_samplingVelocity.x < 0.0f)
 				{
-					sign = (int)Mathf.Ceil(sub) - 1;
+					index = (int)Mathf.Ceil(sub) - 1;
 				}
 				if(_samplingVelocity.x > 0.0f)
 				{
-					sign = (int)Mathf.Floor(sub) + 1;
+					index = (int)Mathf.Floor(sub) + 1;
 				}
 
 				// Page limits come from the negated range; xMin -300 and xMax 0 with cell width
@@ -230,31 +230,31 @@ public class ScrollWindow2 : MonoBehaviour
 				// returned negated.
 				int max = (int)(scrollRange.xMin / cellSize.x * -1);
 				int min = (int)(scrollRange.xMax / cellSize.x * -1);
-				if(sign > max) { sign = max; }
-				if(sign < min) { sign = min; }
+				if(index > max) { index = max; }
+				if(index < min) { index = min; }
 			}
 			else if(cellSize.y != 0.0f)
 			{
 				float sub = offset.y / cellSize.y;
-				sign = (int)Mathf.Round(sub);
+				index = (int)Mathf.Round(sub);
 				
 				if(_samplingVelocity.y < 0.0f)
 				{
-					sign = (int)Mathf.Ceil(sub) - 1;
+					index = (int)Mathf.Ceil(sub) - 1;
 				}
 				if(_samplingVelocity.y > 0.0f)
 				{
-					sign = (int)Mathf.Floor(sub) + 1;
+					index = (int)Mathf.Floor(sub) + 1;
 				}
 
 				int max = (int)(scrollRange.yMin / cellSize.y * -1);
 				int min = (int)(scrollRange.yMax / cellSize.y * -1);
-				if(sign > max) { sign = max; }
-				if(sign < min) { sign = min; }
+				if(index > max) { index = max; }
+				if(index < min) { index = min; }
 			}
 		}
 		// Negated so the returned index matches the sign used in SetScrollIndex.
-		return sign * -1;
+		return index * -1;
 	}
 	
 	public void SetScrollIndex(int nIndex, float time)

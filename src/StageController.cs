@@ -134,11 +134,11 @@ public class StageController : SingletonMonoBehaviour<StageController> {
 			comingSoon.name					= string.Format("page{0:D2}.comingSoon", iPage + 1);
 			comingSoon.transform.parent		= scrollWindow.transform;
 			
-			Vector3 position1;
-			position1.x = pageRange * iPage;
-			position1.y = 0;
-			position1.z = -2;
-			comingSoon.transform.localPosition	= position1;
+			Vector3 comingSoonPosition;
+			comingSoonPosition.x = pageRange * iPage;
+			comingSoonPosition.y = 0;
+			comingSoonPosition.z = -2;
+			comingSoon.transform.localPosition	= comingSoonPosition;
 			listComingSoon.Add(comingSoon);
 		}
 

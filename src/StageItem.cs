@@ -54,7 +54,7 @@ public class StageItem : MonoBehaviour {
 		
 		// The default sprite shows the hint count of this item's own stage; an item without a stage
 		// uses the stage currently chosen in the document.
-		string		str					= "locked_" + (null != _userData ? _userData : Singleton<StageContainer>.Instance[Singleton<AppDocument>.Instance.city].listStage[Singleton<AppDocument>.Instance.stage]).listHint.Count;
+		string		spriteName					= "locked_" + (null != _userData ? _userData : Singleton<StageContainer>.Instance[Singleton<AppDocument>.Instance.city].listStage[Singleton<AppDocument>.Instance.stage]).listHint.Count;
 		// Without a record the item keeps the locked sprite and shows no stars.
 		if (null != _record) {
 			if (!_record.locked) {
@@ -64,7 +64,7 @@ public class StageItem : MonoBehaviour {
 				
 					// Unlocked items use a per-city sprite name, for example
 					// "level_btn_<city>_hint" when a hint was used.
-					str					= string.Format("level_btn_{0}_{1}", stageInfo.name.ToLower(), _record.hint ? "hint" : "opened");
+					spriteName					= string.Format("level_btn_{0}_{1}", stageInfo.name.ToLower(), _record.hint ? "hint" : "opened");
 				
 				SetAchievementCount(_record.state);
 			} else {
@@ -77,7 +77,7 @@ public class StageItem : MonoBehaviour {
 			SetAchievementCount(0);
 		}
 		
-		gameObject.GetComponent<tk2dButton>().spriteName				= str;
+		gameObject.GetComponent<tk2dButton>().spriteName				= spriteName;
 		
 		if (null != _button && null != _record) {
 			// The button is only changed when a record exists; items without one keep their

@@ -376,8 +376,8 @@ public class UIController : SingletonMonoBehaviour<UIController>
 	public void UpdateBestRecord(int count)
 	{
 		Stage stage = Singleton<StageContainer>.Instance[Singleton<AppDocument>.Instance.city].listStage[Singleton<AppDocument>.Instance.stage];
-		RecordInfo record = Singleton<RecordContainer>.Instance.Info;
-		Records records = record.GetCityInfo(stage.name);
+		RecordInfo info = Singleton<RecordContainer>.Instance.Info;
+		Records records = info.GetCityInfo(stage.name);
 		// Without a saved record for this city or stage, the best-star display keeps whatever it
 		// last showed.
 		if (records == null) return;

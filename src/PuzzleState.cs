@@ -68,8 +68,8 @@ public class PuzzleStateEdit : PuzzleState
 		int height = Coordinate.height;
 
 		
-		// Palette items sit at indices width*height to width*height+width-1; with width 6 and
-		// height 8 that is 48 to 53, and item i carries value i.
+		// Palette items sit at indices width*height to width*height+width-1; with width 7 and
+		// height 8 that is 56 to 62, and item i carries value i.
 		for(int i = 0;i < width;++i)
 		{
 			PuzzleItem item = new PuzzleItem();

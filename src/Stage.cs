@@ -140,15 +140,15 @@ public class Stage
 
 	/// <summary>
 	/// Applies gravity: each nonzero block drops down through empty (0) cells until it sits on
-	/// another block or on row 0. This assumes a 7x8 grid.
+	/// another block or on row 0.
 	/// </summary>
 	public void Normalize()
 	{
-		int wMax = 7;
+		int wMax = Coordinate.width;
 
 		// Rows are scanned upward, so blocks below have already settled when a higher block falls
 		// onto them.
-		for (int h = 1, hMax = 8; h < hMax; h++)
+		for (int h = 1, hMax = Coordinate.height; h < hMax; h++)
 		{
 			for (int w = 0; w < wMax; w++)
 			{
@@ -170,8 +170,8 @@ public class Stage
 	/// </summary>
 	public bool IsValid()
 	{
-		int wMax = 7;
-		int hMax = 8;
+		int wMax = Coordinate.width;
+		int hMax = Coordinate.height;
 
 		// near is not reset between rows or columns, so a run carries over from the end of one row
 		// to the start of the next. For example, 5,5 at the end of row 0 followed by 5 at the

@@ -76,12 +76,12 @@ namespace UnityEngine.SocialPlatforms.Scoreoid
 		//	@createPlayer --> success:boolean
 		public static void createPlayer(string username, string platform, string achievements, Action<bool> response)
 		{
-			string secretEncodedPass = PriveLio.StringExt.Base64Encode(username, System.Text.Encoding.Unicode);
+			string encodedName = PriveLio.StringExt.Base64Encode(username, System.Text.Encoding.Unicode);
 			
 			string apiName = "createPlayer";
 			Hashtable parms = new Hashtable();
 			parms.Add("username", username);
-			parms.Add("first_name", secretEncodedPass);
+			parms.Add("first_name", encodedName);
 			parms.Add("platform", platform);
 			parms.Add("unique_id", SystemInfo.deviceUniqueIdentifier);
 			parms.Add("achievements", achievements);

@@ -19,8 +19,8 @@ namespace UnityEngine.SocialPlatforms.Scoreoid
 		{
 			_data = data;
 			
-			string secretEncodedPass = _data["first_name"] as string;
-			SetUserName( PriveLio.StringExt.Base64Decode(secretEncodedPass, System.Text.Encoding.Unicode) );
+			string encodedName = _data["first_name"] as string;
+			SetUserName( PriveLio.StringExt.Base64Decode(encodedName, System.Text.Encoding.Unicode) );
 			SetUserID(_data["username"] as string);
 			SetAuthenticated(true);
 			SetUnderage(false);
